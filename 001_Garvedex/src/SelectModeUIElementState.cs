@@ -1,0 +1,10 @@
+namespace Garvedex
+{
+    public enum SelectModeUIElementState
+    {
+        Selectable,
+        OutOfRange,
+        Selected,
+        FadeOut
+    }
+}
