@@ -1,0 +1,13 @@
+// Stand-in for Unity's Localization package (UnityEngine.Localization): the localized string
+// reference that tasks carry.
+using System;
+
+namespace UnityEngine.Localization
+{
+    [Serializable]
+    public class LocalizedString
+    {
+        public string TableReference;
+        public string TableEntryReference;
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for Unity.Mathematics: the float2 vector and math.clamp.
+using System;
+
+namespace Unity.Mathematics
+{
+    [Serializable]
+    public struct float2
+    {
+        public float x;
+        public float y;
+
+        public float2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+    }
+
+    public static class math
+    {
+        public static float clamp(float x, float a, float b) => MathF.Max(a, MathF.Min(b, x));
+    }
+}
