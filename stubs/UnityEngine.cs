@@ -17,6 +17,8 @@ namespace UnityEngine
         [SerializeField] private string m_Name = "";
         internal bool Destroyed;
 
+        public HideFlags hideFlags;
+
         public virtual string name
         {
             get => m_Name;
@@ -194,6 +196,14 @@ namespace UnityEngine
                 }
             }
         }
+    }
+
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2
     }
 
     public sealed class GameObject : Object
@@ -1423,7 +1433,7 @@ namespace UnityEngine
                 chain.Insert(0, t);
             }
             return chain.SelectMany(t => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Where(f => !f.IsInitOnly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                     && (f.IsPublic || f.IsDefined(typeof(SerializeField))));
         }
 

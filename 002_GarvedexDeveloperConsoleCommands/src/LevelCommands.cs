@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Garvedex.Core;
 using Garvedex.Core.Application;
-using Garvedex.Core.LevelDatabase;
+using static Garvedex.Core.LevelDatabase;
 using QFSW.QC;
 using QFSW.QC.Pooling;
 

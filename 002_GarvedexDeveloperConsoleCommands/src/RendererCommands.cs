@@ -1,4 +1,4 @@
-using Garvedex.Core.LevelDatabase;
+using static Garvedex.Core.LevelDatabase;
 using QFSW.QC;
 using QFSW.QC.Pooling;
 using UnityEngine.Rendering.Universal;

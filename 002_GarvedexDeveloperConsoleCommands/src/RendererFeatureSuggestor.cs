@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
-using Garvedex.Core.LevelDatabase;
+using static Garvedex.Core.LevelDatabase;
 using QFSW.QC;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
