@@ -179,7 +179,7 @@ namespace QFSW.QC
             s_parsers.Clear();
             s_suggestors.Clear();
             Type[] types = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == typeof(CommandAttribute).Assembly.GetName().Name))
+                .Where(a => a == typeof(CommandAttribute).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == typeof(CommandAttribute).Assembly.GetName().Name))
                 .SelectMany(a => a.GetTypes())
                 .ToArray();
             foreach (Type type in types)

@@ -21,6 +21,7 @@ namespace Garvedex.DeveloperConsole.Commands
          /// Console command that returns to the main menu, reloading it when already there. With
          /// neither a menu nor a level loaded it only returns the status line.
          /// </summary>
+         [Command]
          public static async Task<string> LoadMainMenu()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -54,6 +55,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         /// <param name="level">Editor entry whose ID will be loaded.</param>
         /// <returns>Human-readable status message describing the result.</returns>
+        [Command]
         public static async Task<string> LoadLevel([GameLevelAttribute]EditorEntry level)
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -98,6 +100,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// Console command that restarts the current level; it returns nothing, so the console
         /// shows no output.
         /// </summary>
+        [Command]
         public static void RestartLevel()
         {
             App.RestartCurrentLevel();

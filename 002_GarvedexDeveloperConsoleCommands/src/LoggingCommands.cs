@@ -18,6 +18,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// Retrieves the current minimum logging level.
         /// </summary>
         /// <returns>The log level string.</returns>
+        [Command]
         public static string GetLogLevel()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -33,6 +34,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         /// <param name="level">Desired log level.</param>
         /// <returns>Status message indicating the change.</returns>
+        [Command]
         public static string SetLogLevel(LogLevel level)
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -52,6 +54,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         /// <param name="enable">True to duplicate logs; false to disable.</param>
         /// <returns>Status message indicating the change.</returns>
+        [Command]
         public static string SetDuplicateToUnityConsole(bool enable)
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -71,6 +74,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// Reports the current duplication flag in the same wording SetDuplicateToUnityConsole
         /// uses.
         /// </summary>
+        [Command]
         public static string GetDuplicateToUnityConsole()
         {
             var builder = _BuilderPool.GetStringBuilder();

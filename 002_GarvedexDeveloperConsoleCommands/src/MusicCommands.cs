@@ -17,6 +17,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// Retrieves whether the MusicController's GameObject is active.
         /// </summary>
+        [Command]
         public static string GetMusicEnabled()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -33,6 +34,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         /// <param name="enabled">True to enable the GameObject; false to disable it.</param>
         /// <returns>Empty string (no output).</returns>
+        [Command]
         public static string SetMusicEnabled(bool enabled)
         {
             // Nothing is appended, so the command returns an empty string.

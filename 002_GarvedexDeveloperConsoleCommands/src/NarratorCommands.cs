@@ -17,6 +17,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// Retrieves whether the text-to-speech narrator's GameObject is active.
         /// </summary>
+        [Command]
         public static string GetTTSEnabled()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -30,6 +31,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         /// <param name="enabled">True to enable the GameObject; false to disable it.</param>
         /// <returns>Empty string (no output).</returns>
+        [Command]
         public static string SetTTSEnabled(bool enabled)
         {
             // Only the TTS narrator object is toggled; the FMOD narrator keeps its state.
@@ -40,6 +42,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// Retrieves whether the FMOD narrator's GameObject is active.
         /// </summary>
+        [Command]
         public static string GetFMODEnabled()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -53,6 +56,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         /// <param name="enabled">True to enable the GameObject; false to disable it.</param>
         /// <returns>Empty string (no output).</returns>
+        [Command]
         public static string SetFMODEnabled(bool enabled)
         {
             // Only the FMOD narrator object is toggled; the TTS narrator keeps its state.

@@ -14,12 +14,14 @@ namespace Garvedex.DeveloperConsole.Commands
             off
         }
 
+        [QFSW.QC.Command]
         public static void SetQuality(PaintableQuality.QualityLevel quality)
         {
             PaintableQuality.UpdateQualitySettings(quality);
         }
 
         //Bicubic_Sampling
+        [QFSW.QC.Command]
         public static void SetBicubicSampling(BoolValue Value)
         {
             // Only "on" enables; "off" disables.

@@ -17,6 +17,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         private static string _IP = null;
 
+        [Command]
         public static string GetIP()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -26,6 +27,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string SetIP([Suggestions("192.168.0.120", "192.168.0.130")]string ip)
         {
             _IP = ip;
@@ -37,6 +39,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// Sends the command text over UDP to the stored address on port 12345, then runs the same
         /// command locally.
         /// </summary>
+        [Command]
         public static string Send( string command)
         {
             var builder = _BuilderPool.GetStringBuilder();

@@ -13,6 +13,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// Reads isActive from the feature picked by the renderer feature parser.
         /// </summary>
+        [Command]
         public static string GetActive([RendererFeature] ScriptableRendererFeature feature)
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -27,6 +28,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         /// <param name="feature">Which renderer feature.</param>
         /// <param name="active">Whether to activate (or deactivate) the renderer feature.</param>
+        [Command]
         public static string SetActive([RendererFeature]ScriptableRendererFeature feature, bool active)
         {
             var builder = _BuilderPool.GetStringBuilder();

@@ -19,6 +19,7 @@ namespace Garvedex.DeveloperConsole.Commands
 
         static class General
         {
+            [Command]
             public static string DisableRecenterGlobal()
             {
                 var builder = _BuilderPool.GetStringBuilder();
@@ -30,6 +31,7 @@ namespace Garvedex.DeveloperConsole.Commands
             /// Returns the text of an untouched builder, so the reply carries no output; read the
             /// value back with the overload without arguments.
             /// </summary>
+            [Command]
             public static string DisableRecenterGlobal(bool disable)
             {
                 var builder = _BuilderPool.GetStringBuilder();
@@ -37,6 +39,7 @@ namespace Garvedex.DeveloperConsole.Commands
                 return _BuilderPool.ReleaseAndToString(builder);
             }
 
+            [Command]
             public static string GetLanguage()
             {
                 return App.State.Settings.General.Locale;
@@ -46,6 +49,7 @@ namespace Garvedex.DeveloperConsole.Commands
             /// The requested code may not be the one stored, so the locale is read back from state
             /// to show what was actually applied.
             /// </summary>
+            [Command]
             public static string SetLanguage(string languageCode)
             {
                 App.GeneralSettings.SetLocaleOrFallbackByCode(languageCode);
@@ -58,11 +62,13 @@ namespace Garvedex.DeveloperConsole.Commands
             [CommandPrefix("antialiasing.")]
             public static class Antialiasing
             {
+                [Command]
                 public static UnityEngine.Rendering.Universal.AntialiasingMode GetAntiAliasingMode()
                 {
                     return App.State.Settings.Graphics.AntialiasingMode;
                 }
 
+                [Command]
                 public static void SetAntiAliasingMode(
                     UnityEngine.Rendering.Universal.AntialiasingMode mode
                 )
@@ -70,11 +76,13 @@ namespace Garvedex.DeveloperConsole.Commands
                     App.Graphics.SetAntialiasingMode(mode);
                 }
 
+                [Command]
                 public static UnityEngine.Rendering.Universal.AntialiasingQuality GetSMAAQuality()
                 {
                     return App.State.Settings.Graphics.SMAAQuality;
                 }
 
+                [Command]
                 public static void SetSMAAQuality(
                     UnityEngine.Rendering.Universal.AntialiasingQuality quality
                 )
@@ -82,11 +90,13 @@ namespace Garvedex.DeveloperConsole.Commands
                     App.Graphics.SetSMAAQuality(quality);
                 }
 
+                [Command]
                 public static UnityEngine.Rendering.Universal.TemporalAAQuality GetTAAQuality()
                 {
                     return App.State.Settings.Graphics.TAAQuality;
                 }
 
+                [Command]
                 public static void SetTAAQuality(
                     UnityEngine.Rendering.Universal.TemporalAAQuality quality
                 )
@@ -116,6 +126,7 @@ namespace Garvedex.DeveloperConsole.Commands
                 /// one level: no main light shadows gives off, no soft shadows gives hard,
                 /// otherwise the soft quality picks low, medium or high.
                 /// </summary>
+                [Command]
                 public static ShadowQuality GetShadowQuality()
                 {
                     var asset =
@@ -167,6 +178,7 @@ namespace Garvedex.DeveloperConsole.Commands
                 /// while hard turns on main light shadows, turns off soft shadows and keeps the
                 /// stored soft quality.
                 /// </summary>
+                [Command]
                 public static void SetShadowQuality(ShadowQuality quality)
                 {
                     var asset =

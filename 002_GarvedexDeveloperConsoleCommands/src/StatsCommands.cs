@@ -10,6 +10,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// The flag is always set in memory; while SaveBlocker is active nothing is written to
         /// storage. Inside a level the whole game is saved, otherwise only the stats.
         /// </summary>
+        [Command]
         public static void SetDidCompletePlaythrough(bool did)
         {
             App.State.Stats.DidCompletePlaythrough = did;

@@ -92,6 +92,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// Only the desktop platform can delete all save data; other platforms throw.
         /// </summary>
+        [Command]
         public static string DeleteAllSaveData()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -116,6 +117,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
         
+        [Command]
         public static string Settings_List()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -131,6 +133,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string Settings_Save(
             [SaveFile(IOHelper.SaveFile.SettingsSave)]
             string saveName = null
@@ -147,6 +150,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string Settings_Load(
             [SaveFile(IOHelper.SaveFile.SettingsSave)]
             string saveName = null
@@ -159,6 +163,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
         
+        [Command]
         public static string GameSave_List()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -178,6 +183,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// Unlike the settings and stats commands, this needs an explicit save name. The reply is
         /// returned only after the load finishes, since the console awaits the Task.
         /// </summary>
+        [Command]
         public static async Task<string> GameSave_Load(
             [SaveFile(IOHelper.SaveFile.GameSave)]
             string saveName,
@@ -190,6 +196,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string GameSave_Save(
             [SaveFile(IOHelper.SaveFile.GameSave)]
             string saveName
@@ -203,16 +210,19 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static void SetSaveDebugUIVisible(bool visible)
         {
             SavingDebugManager.SetSaveDebugUIVisible(visible);
         }
 
+        [Command]
         public static void EnableAutoSaveAndReload(bool enable)
         {
             SavingDebugManager.EnableAutoSaveAndReloadDebug(enable);
         }
 
+        [Command]
         public static string Stats_List()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -228,6 +238,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string Stats_Save(
             [SaveFile(IOHelper.SaveFile.Stats)]
             string saveName = null
@@ -242,6 +253,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string Stats_Load(
             [SaveFile(IOHelper.SaveFile.Stats)]
             string saveName = null

@@ -5,6 +5,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// The value is stored without any range check; the reply reads it back from GameplayUtils.
         /// </summary>
+        [QFSW.QC.Command]
         public static string SetMoveSpeedMultiplier(float speed)
         {
             GameplayUtils.MoveSpeedMultiplier = speed;

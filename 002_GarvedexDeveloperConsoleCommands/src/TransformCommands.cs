@@ -17,6 +17,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// World-space position, as opposed to GetLocalPosition, which is relative to the parent.
         /// </summary>
+        [Command]
         public static string GetPosition(Transform trs)
         {
             var pos = trs.position;
@@ -33,6 +34,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// Setters echo the input values, not what the Transform holds afterward.
         /// </summary>
+        [Command]
         public static string SetPosition(Transform trs, Vector3 position)
         {
             trs.position = position;
@@ -46,6 +48,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string GetLocalPosition(Transform trs)
         {
             var pos = trs.localPosition;
@@ -59,6 +62,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string SetLocalPosition(
             Transform trs,
             Vector3 position
@@ -75,6 +79,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string GetRotation(Transform trs)
         {
             // Euler angles come back from a quaternion, so they may differ from what was set: -90
@@ -90,6 +95,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string SetRotation(
             Transform trs,
             Vector3 rotation
@@ -108,6 +114,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string GetLocalRotation(Transform trs)
         {
             var rot = trs.localRotation.eulerAngles;
@@ -121,6 +128,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string SetLocalRotation(
             Transform trs,
             Vector3 rotation
@@ -137,6 +145,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string GetLocalScale(Transform trs)
         {
             // Local scale only; a Transform has no settable world-space scale.
@@ -151,6 +160,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string SetLocalScale(
             Transform trs,
             Vector3 scale

@@ -14,6 +14,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// Reports the prompt types currently shown as flag names, such as "All" when both are on
         /// or "None" when both are off.
         /// </summary>
+        [Command]
         public static string GetButtonPromptsEnabled()
         {
             ButtonPromptVisibility visibility = ButtonPromptVisibility.None;
@@ -37,6 +38,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// Each flag missing from the value disables that prompt type, so None turns everything
         /// off.
         /// </summary>
+        [Command]
         public static string SetButtonPromptsEnabled(ButtonPromptVisibility visibility)
         {
             ButtonPromptUIController.DisableSpawning = !visibility.HasFlag(ButtonPromptVisibility.ScreenSpace);
@@ -47,6 +49,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return String.Empty;
         }
 
+        [Command]
         public static string GetTaskUIEnabled()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -54,12 +57,14 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string SetTaskUIEnabled(bool enabled)
         {
             TaskUIRoot.Instance.Disabled = !enabled;
             return String.Empty;
         }
 
+        [Command]
         public static string SetSelectModeEnabled(SelectModeVisibility visibility)
         {
             // Only the exact value Enabled turns the visuals on; SoundOnly, and a combination such
@@ -85,6 +90,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return String.Empty;
         }
 
+        [Command]
         public static string GetSubtitlesEnabled()
         {
             var builder = _BuilderPool.GetStringBuilder();
@@ -94,6 +100,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
+        [Command]
         public static string SetSubtitlesEnabled(bool enabled)
         {
             Narrator.Instance.Subtitles.gameObject.SetActive(enabled);
@@ -103,6 +110,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// <summary>
         /// Select mode gets Disabled here rather than SoundOnly, so its sounds go off as well.
         /// </summary>
+        [Command]
         public static string DisableAll()
         {
             SetButtonPromptsEnabled(ButtonPromptVisibility.None);
@@ -112,6 +120,7 @@ namespace Garvedex.DeveloperConsole.Commands
             return String.Empty;
         }
 
+        [Command]
         public static string EnableAll()
         {
             SetButtonPromptsEnabled(ButtonPromptVisibility.All);

@@ -40,6 +40,23 @@ namespace Garvedex.Tests
             return _output.ToString().Replace("\r", "").TrimEnd('\n');
         }
 
+        /// <summary>
+        /// Sets a serialised field as the Inspector would.
+        /// </summary>
+        public static void Set(object target, string field, object value)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                if (info != null)
+                {
+                    info.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+
         public void Dispose()
         {
             Engine.Reset();

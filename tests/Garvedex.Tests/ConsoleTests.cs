@@ -1,0 +1,120 @@
+using System.Linq;
+using Garvedex.Core.Application;
+using UnityEngine;
+using Xunit;
+
+namespace Garvedex.Tests
+{
+    public class ConsoleTests
+    {
+        [Fact]
+        public void RemoteSendRunsTheCommandHereAndTheGameReceivesIt()
+        {
+            using var game = new Game();
+
+            Assert.Equal("", game.Run("remote.SetIP 127.0.0.1"));
+            Assert.Equal("127.0.0.1", game.Run("remote.GetIP"));
+            string output = game.Run("remote.Send \"SetMoveSpeedMultiplier 3\"");
+            Engine.RunUntil(() => QFSW.QC.QuantumConsole.Instance.Output.ToString().Split("Move speed multiplier = 3").Length > 2, 600);
+
+            Assert.StartsWith("Move speed multiplier = 3", output);
+            Assert.Equal(2, QFSW.QC.QuantumConsole.Instance.Output.ToString().Split("Move speed multiplier = 3").Length - 1);
+        }
+
+        [Fact]
+        public void MoveSpeedMultiplierScalesMovement()
+        {
+            using var game = new Game();
+            game.Run("LoadLevel Lobby");
+            Player player = App.Players.GetPlayerObjects().Single();
+            var body = new GameObject("Car");
+            body.SetActive(false);
+            var controllable = body.AddComponent<Controllable>();
+            var movement = body.AddComponent<Movement>();
+            Game.Set(movement, "_controllable", controllable);
+            Game.Set(movement, "_rigidbody", body.AddComponent<Rigidbody>());
+            movement._speed = 2f;
+            body.SetActive(true);
+            player.GetComponent<Possessor>().Possess(controllable);
+            player.Input.RewiredPlayer.SetAxis(RewiredConsts.Action.MovementVertical, 1f);
+
+            Assert.Equal("Move speed multiplier = 1.5", game.Run("SetMoveSpeedMultiplier 1.5"));
+            Engine.Step();
+
+            Assert.Equal(new Vector3(0f, 0f, 3f), body.GetComponent<Rigidbody>().velocity);
+            game.Run("SetMoveSpeedMultiplier 1");
+        }
+
+        [Fact]
+        public void TransformCommandsFindTheObjectByName()
+        {
+            using var game = new Game();
+            var parent = new GameObject("Parent");
+            parent.transform.position = new Vector3(10f, 0f, 0f);
+            new GameObject("Box").transform.SetParent(parent.transform);
+
+            Assert.Equal("{ x: 1.000000, y: 2.000000, z: 3.000000 }", game.Run("transform.SetLocalPosition Box (1,2,3)"));
+            Assert.Equal("{ x: 11.000000, y: 2.000000, z: 3.000000 }", game.Run("transform.GetPosition Box"));
+            game.Run("transform.SetPosition Box (0, 0, 0)");
+            Assert.Equal("{ x: -10.000000, y: 0.000000, z: 0.000000 }", game.Run("transform.GetLocalPosition Box"));
+            Assert.Equal("{ x: 0.000000, y: -90.000000, z: 0.000000 }", game.Run("transform.SetRotation Box (0,-90,0)"));
+            Assert.Equal("{ x: 0.000000, y: 270.000000, z: 0.000000 }", game.Run("transform.GetRotation Box"));
+            game.Run("transform.SetLocalRotation Box (30,0,0)");
+            Assert.Equal("{ x: 30.000000, y: 0.000000, z: 0.000000 }", game.Run("transform.GetLocalRotation Box"));
+            game.Run("transform.SetLocalScale Box (2,2,2)");
+            Assert.Equal("{ x: 2.000000, y: 2.000000, z: 2.000000 }", game.Run("transform.GetLocalScale Box"));
+        }
+
+        [Fact]
+        public void MistakesPrintTheConsolesErrorAndTheGameGoesOn()
+        {
+            using var game = new Game();
+
+            Assert.StartsWith("Error: No command", game.Run("nocommand"));
+            Assert.StartsWith("Error: No overload", game.Run("SetPlayerCount"));
+            Assert.StartsWith("Error: Cannot parse 'abc'", game.Run("SetPlayerCount abc"));
+            Assert.StartsWith("Error: Cannot parse 'Nobody'", game.Run("transform.GetPosition Nobody"));
+            Assert.Equal("Set player count to 2.", game.Run("SetPlayerCount 2"));
+        }
+
+        [Fact]
+        public void CommandsAreNamedByPrefixAliasAndOverload()
+        {
+            using var game = new Game();
+
+            Assert.Equal("None", game.Run("antialiasing.GetAntiAliasingMode"));
+            Assert.Equal("", game.Run("DisableRecenterGlobal true"));
+            Assert.Equal("True", game.Run("DisableRecenterGlobal"));
+            App.State.Stats.DexDiscoveries.Add(Entities.EntityType.PartyHat2);
+            game.Run("ResetDex");
+            Assert.Empty(App.State.Stats.DexDiscoveries);
+            Assert.StartsWith("Error: No command", game.Run("GetAntiAliasingMode"));
+        }
+
+        [Fact]
+        public void ArgumentsParseAsTheirTypes()
+        {
+            using var game = new Game();
+
+            Assert.StartsWith("Loading level \"Lobby\"", game.Run("LoadLevel \"Lobby\""));
+            game.Run("garvedex.SetGarvedexAge SeriousAdult");
+            Assert.Equal(GarvedexAge.SeriousAdult, App.Players.GetPlayerObjects().Single().GarvedexAgeing.Age);
+            game.Run("ui.SetButtonPromptsEnabled ScreenSpace|WorldSpace");
+            Assert.Equal("All", game.Run("ui.GetButtonPromptsEnabled"));
+            game.Run("painting.SetBicubicSampling on");
+            Assert.True(Shader.IsKeywordEnabled("Bicubic_Sampling"));
+            Assert.Equal("", game.Run("achievement.Unlock FoundDucky"));
+        }
+
+        [Fact]
+        public void SuggestionsComeFromTagsAndCommandNames()
+        {
+            using var game = new Game();
+
+            Assert.Equal("192.168.0.120\n192.168.0.130", game.Run("remote.SetIP ?"));
+            Assert.Equal("FoundDucky", game.Run("achievement.Unlock Found?"));
+            Assert.Contains("remote.SetIP", game.Run("remote.S?").Split('\n'));
+            Assert.Contains("Lobby", game.Run("LoadLevel \"Lob?").Split('\n'));
+        }
+    }
+}
