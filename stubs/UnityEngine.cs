@@ -622,10 +622,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Destroys every object and forgets all engine state, as quitting the player does.
+        /// Quits: raises Application.quitting, destroys every object and forgets all engine state.
         /// </summary>
         public static void Reset()
         {
+            Application.Quit();
             foreach (GameObject go in GameObjects.ToArray())
             {
                 if (go.transform.parent == null)
@@ -1278,6 +1279,7 @@ namespace UnityEngine
         public static string productName = "Garvedex";
         public static bool isPlaying => true;
         public static event Action<string, string, LogType> logMessageReceived;
+        public static event Action quitting;
 
         /// <summary>
         /// As on Linux: $XDG_CONFIG_HOME (else ~/.config)/unity3d/company/product.
@@ -1298,6 +1300,13 @@ namespace UnityEngine
         }
 
         internal static void RaiseLog(string text, LogType type) => logMessageReceived?.Invoke(text, "", type);
+
+        internal static void Quit()
+        {
+            Action handlers = quitting;
+            quitting = null;
+            handlers?.Invoke();
+        }
     }
 
     public class TextAsset : Object

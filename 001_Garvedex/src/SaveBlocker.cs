@@ -1,4 +1,4 @@
-using UnityEngine;
+using System;
 
 namespace Garvedex
 {
@@ -11,6 +11,8 @@ namespace Garvedex
 
         public static bool Active => s_blocks > 0;
 
+        public static event Action OnUnblocked;
+
         public static void Block()
         {
             s_blocks++;
@@ -18,7 +20,12 @@ namespace Garvedex
 
         public static void Unblock()
         {
-            s_blocks = Mathf.Max(0, s_blocks - 1);
+            if (s_blocks == 0)
+                return;
+
+            s_blocks--;
+            if (s_blocks == 0)
+                OnUnblocked?.Invoke();
         }
     }
 }

@@ -68,6 +68,7 @@ namespace UnityPlayer
                 Engine.Step();
                 Thread.Sleep(1);
             }
+            Engine.Reset();
             Console.Out.Flush();
             return 0;
         }

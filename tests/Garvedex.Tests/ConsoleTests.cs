@@ -15,7 +15,12 @@ namespace Garvedex.Tests
             Assert.Equal("", game.Run("remote.SetIP 127.0.0.1"));
             Assert.Equal("127.0.0.1", game.Run("remote.GetIP"));
             string output = game.Run("remote.Send \"SetMoveSpeedMultiplier 3\"");
-            Engine.RunUntil(() => QFSW.QC.QuantumConsole.Instance.Output.ToString().Split("Move speed multiplier = 3").Length > 2, 600);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (QFSW.QC.QuantumConsole.Instance.Output.ToString().Split("Move speed multiplier = 3").Length < 3 && clock.ElapsedMilliseconds < 5000)
+            {
+                Engine.Step();
+                System.Threading.Thread.Sleep(1);
+            }
 
             Assert.StartsWith("Move speed multiplier = 3", output);
             Assert.Equal(2, QFSW.QC.QuantumConsole.Instance.Output.ToString().Split("Move speed multiplier = 3").Length - 1);

@@ -57,6 +57,7 @@ namespace Garvedex.Core.Application
             Platform = new DesktopPlatform();
             Platform.ApplyConfig(AppConfig.Platform);
             Platform.Init(GlobalCt).Forget();
+            UnityEngine.Application.quitting += () => Platform.Shutdown().Forget();
 
             State = new AppState();
             ContentDatabase = CreateContentDatabase();
@@ -318,27 +319,36 @@ namespace Garvedex.Core.Application
         private sealed class Runner : MonoBehaviour
         {
             private float _nextAutoSave;
-            private bool _wasBlocked;
 
+            private void OnEnable()
+            {
+                SaveBlocker.OnUnblocked += OnSaveUnblocked;
+            }
+
+            private void OnDisable()
+            {
+                SaveBlocker.OnUnblocked -= OnSaveUnblocked;
+            }
+
+            private void OnSaveUnblocked()
+            {
+                _nextAutoSave = Time.time + AppConfig.Storage.AutoSave.IntervalAfterSaveUnblock;
+            }
+
+            /// <summary>
+            /// Outside a level the next auto-save stays a whole interval away.
+            /// </summary>
             private void Update()
             {
                 Platform.Update();
 
-                Services.Storage.StorageConfig storage = AppConfig.Storage;
-                if (SaveBlocker.Active)
-                {
-                    _wasBlocked = true;
-                    return;
-                }
-                if (_wasBlocked)
-                {
-                    _wasBlocked = false;
-                    _nextAutoSave = Time.time + storage.AutoSave.IntervalAfterSaveUnblock;
-                }
-                if (!State.IsInLevel || storage.AutoSave.Interval <= 0f || Time.time < _nextAutoSave)
+                AutoSaveConfig autoSave = AppConfig.Storage.AutoSave;
+                if (!State.IsInLevel)
+                    _nextAutoSave = Time.time + autoSave.Interval;
+                if (SaveBlocker.Active || autoSave.Interval <= 0f || Time.time < _nextAutoSave)
                     return;
 
-                _nextAutoSave = Time.time + storage.AutoSave.Interval;
+                _nextAutoSave = Time.time + autoSave.Interval;
                 SaveGame();
                 if (SavingDebugManager.AutoSaveAndReload)
                     Internal.DebugLoadGameAsync(null, true).Forget();
