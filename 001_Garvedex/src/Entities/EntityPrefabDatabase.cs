@@ -150,6 +150,24 @@ namespace Garvedex.Entities
             };
         }
 
+        /// <summary>
+        /// Writes the EntityType enum, one member for each entry, to GeneratedFileLocation.
+        /// </summary>
+        public void GenerateEntityTypeFile()
+        {
+            var code = new System.Text.StringBuilder();
+            code.AppendFormat(FILE_HEADER_COMMENT, GeneratedFileLocation);
+            code.Append(CODE_HEADER);
+            foreach (EditorEntry entry in Prefabs)
+            {
+                code.Append($"\t\t{entry.Type} = {entry.Value},\n");
+            }
+            code.Append(CODE_FOOTER);
+
+            System.IO.Directory.CreateDirectory(GeneratedFileLocation);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(GeneratedFileLocation, GeneratedFileName), code.ToString());
+        }
+
         private void SortEntities()
         {
             Prefabs = Prefabs.OrderBy(entry => entry.Category)

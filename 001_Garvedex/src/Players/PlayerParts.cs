@@ -33,7 +33,7 @@ namespace Garvedex
         {
             WearableType.None => WearableSpot.None,
             WearableType.HearingAid => WearableSpot.Ears,
-            _ when wearable.ToString().Contains("Glasses") => WearableSpot.Eyes,
+            _ when wearable.ToString().Contains("glasses", StringComparison.OrdinalIgnoreCase) => WearableSpot.Eyes,
             _ => WearableSpot.Head
         };
 
