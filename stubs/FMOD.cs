@@ -232,6 +232,7 @@ namespace FMOD.Studio
             {
                 s_hooked = true;
                 Engine.FrameEnded += UpdateAll;
+                UnityEngine.Application.quitting += Release;
             }
             if (!s_events.TryGetValue(key, out StudioEvent studioEvent))
             {
@@ -239,6 +240,16 @@ namespace FMOD.Studio
                 s_events[key] = studioEvent;
             }
             return studioEvent;
+        }
+
+        /// <summary>
+        /// The studio system goes with the application: every event and instance is released.
+        /// </summary>
+        private static void Release()
+        {
+            s_events.Clear();
+            s_hooked = false;
+            Engine.FrameEnded -= UpdateAll;
         }
 
         private static void UpdateAll()

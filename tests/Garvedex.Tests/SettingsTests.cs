@@ -133,12 +133,10 @@ namespace Garvedex.Tests
         public void UICommandsHideAndShowWhatTheyName()
         {
             using var game = new Game();
-            var ring = new GameObject("Ring").AddComponent<ConsumeProgressUI>();
-
             Assert.Equal("All", game.Run("ui.GetButtonPromptsEnabled"));
             game.Run("ui.SetButtonPromptsEnabled ScreenSpace");
             Assert.Equal("ScreenSpace", game.Run("ui.GetButtonPromptsEnabled"));
-            Assert.False(ring.gameObject.activeSelf);
+            Assert.True(ConsumeProgressUIController.Disabled);
             game.Run("ui.SetTaskUIEnabled false");
             Assert.Equal("False", game.Run("ui.GetTaskUIEnabled"));
             Assert.False(TaskUIRoot.Instance.transform.GetChild(0).gameObject.activeSelf);
@@ -147,7 +145,7 @@ namespace Garvedex.Tests
 
             game.Run("ui.EnableAll");
             Assert.Equal("All\nTrue\nTrue", game.Run("ui.GetButtonPromptsEnabled") + "\n" + game.Run("ui.GetTaskUIEnabled") + "\n" + game.Run("ui.GetSubtitlesEnabled"));
-            Assert.True(ring.gameObject.activeSelf);
+            Assert.False(ConsumeProgressUIController.Disabled);
             game.Run("ui.DisableAll");
             Assert.Equal("None\nFalse\nFalse", game.Run("ui.GetButtonPromptsEnabled") + "\n" + game.Run("ui.GetTaskUIEnabled") + "\n" + game.Run("ui.GetSubtitlesEnabled"));
             game.Run("ui.EnableAll");

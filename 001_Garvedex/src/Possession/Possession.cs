@@ -15,10 +15,21 @@ namespace Garvedex
         public event Action OnPossessed;
         public event Action OnUnpossessed;
 
+        /// <summary>
+        /// OnUnpossessed is raised while the leaving possessor is still set, so its input can be
+        /// let go of.
+        /// </summary>
         internal void SetPossessor(Possessor possessor)
         {
+            if (possessor == null)
+            {
+                OnUnpossessed?.Invoke();
+                Possessor = null;
+                return;
+            }
+
             Possessor = possessor;
-            (possessor != null ? OnPossessed : OnUnpossessed)?.Invoke();
+            OnPossessed?.Invoke();
         }
     }
 
