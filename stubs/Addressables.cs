@@ -34,8 +34,6 @@ namespace UnityEngine.AddressableAssets
             return true;
         }
 
-        public bool RuntimeKeyIsValid() => !string.IsNullOrEmpty(m_AssetGUID);
-
         public ResourceManagement.AsyncOperations.AsyncOperationHandle<GameObject> InstantiateAsync(Vector3 position, Quaternion rotation, Transform parent = null) =>
             new(Object.Instantiate((GameObject)_asset, position, rotation, parent));
     }
@@ -56,7 +54,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public AsyncOperationHandle(TObject result) => Result = result;
 
         public TObject Result { get; }
-        public bool IsDone => true;
 
         public TObject WaitForCompletion() => Result;
     }

@@ -95,14 +95,6 @@ namespace FMOD.Studio
     {
         internal StudioEvent Handle;
 
-        public bool isValid() => Handle != null;
-
-        public RESULT getPath(out string path)
-        {
-            path = Handle?.Path;
-            return Handle != null ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
-        }
-
         /// <summary>
         /// Parameters are known by name; each name keeps the id it was first given.
         /// </summary>
@@ -208,12 +200,6 @@ namespace FMOD.Studio
             }
             Handle.Attributes = attributes;
             return RESULT.OK;
-        }
-
-        public RESULT getDescription(out EventDescription description)
-        {
-            description = new EventDescription { Handle = Handle?.Event };
-            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
     }
 

@@ -33,13 +33,9 @@ namespace Sirenix.OdinInspector
 
         public List<ResultItem> Items { get; } = new();
 
-        public ResultItem AddWarning(string message) => Add(ResultType.Warning, message);
-
-        public ResultItem AddError(string message) => Add(ResultType.Error, message);
-
-        private ResultItem Add(ResultType type, string message)
+        public ResultItem AddWarning(string message)
         {
-            var item = new ResultItem { ResultType = type, Message = message };
+            var item = new ResultItem { ResultType = ResultType.Warning, Message = message };
             Items.Add(item);
             return item;
         }

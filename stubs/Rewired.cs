@@ -10,7 +10,6 @@ namespace Rewired
     {
         private readonly Dictionary<int, bool> _buttons = new();
         private readonly Dictionary<int, int> _downFrames = new();
-        private readonly Dictionary<int, int> _upFrames = new();
         private readonly Dictionary<int, float> _axes = new();
 
         internal Player(int id) => this.id = id;
@@ -19,17 +18,16 @@ namespace Rewired
 
         public bool GetButton(int actionId) => _buttons.TryGetValue(actionId, out bool held) && held;
         public bool GetButtonDown(int actionId) => GetButton(actionId) && _downFrames.TryGetValue(actionId, out int f) && f == Time.frameCount;
-        public bool GetButtonUp(int actionId) => !GetButton(actionId) && _upFrames.TryGetValue(actionId, out int f) && f == Time.frameCount;
         public float GetAxis(int actionId) => _axes.TryGetValue(actionId, out float value) ? value : 0f;
 
         /// <summary>
-        /// The device side: a change reads as down or up during the next frame.
+        /// The device side: a press reads as down during the next frame.
         /// </summary>
         public void SetButton(int actionId, bool held)
         {
-            if (GetButton(actionId) != held)
+            if (held && !GetButton(actionId))
             {
-                (held ? _downFrames : _upFrames)[actionId] = Time.frameCount + 1;
+                _downFrames[actionId] = Time.frameCount + 1;
             }
             _buttons[actionId] = held;
         }

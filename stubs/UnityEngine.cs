@@ -25,8 +25,6 @@ namespace UnityEngine
             set => m_Name = value;
         }
 
-        public int GetInstanceID() => _instanceId;
-
         public override string ToString() => $"{name} ({GetType().Name})";
 
         public override bool Equals(object other) => other is Object o && this == o;
@@ -63,8 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj) => Destroy(obj);
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
@@ -85,13 +81,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
-            if (source == null)
-            {
-                var copy = (T)original.MemberwiseClone();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
             GameObject clone = Cloner.Clone(source, parent);
             if (original is Component component)
             {
@@ -154,7 +143,7 @@ namespace UnityEngine
 
             private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
             {
-                var go = new GameObject(source.name, false);
+                var go = new GameObject(source.name);
                 go.layer = source.layer;
                 go.tag = source.tag;
                 go.SetActiveSilently(source.activeSelf);
@@ -221,11 +210,7 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name) : this(name, true)
-        {
-        }
-
-        internal GameObject(string name, bool placeInActiveScene)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
@@ -431,16 +416,19 @@ namespace UnityEngine
             }
         }
 
-        internal void Deactivate()
+        /// <summary>
+        /// Coroutines stop with their GameObject, not when only the behaviour is disabled.
+        /// </summary>
+        internal void Deactivate(bool stopCoroutines = true)
         {
             if (Enabled)
             {
                 Enabled = false;
                 Engine.Send(this, "OnDisable");
-                if (this is MonoBehaviour mono)
-                {
-                    Engine.StopCoroutines(mono, null);
-                }
+            }
+            if (stopCoroutines && this is MonoBehaviour mono)
+            {
+                Engine.StopCoroutines(mono, null);
             }
         }
 
@@ -484,7 +472,7 @@ namespace UnityEngine
                 _enabled = value;
                 if (!value)
                 {
-                    Deactivate();
+                    Deactivate(false);
                 }
                 else if (gameObject.activeInHierarchy)
                 {
@@ -510,7 +498,6 @@ namespace UnityEngine
 
         public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -601,7 +588,7 @@ namespace UnityEngine
         /// Makes the calling thread the main thread: async continuations come back to it and run
         /// during the frame step.
         /// </summary>
-        public static void InstallMainThreadContext() => SynchronizationContextHelper.Set(s_context);
+        public static void InstallMainThreadContext() => System.Threading.SynchronizationContext.SetSynchronizationContext(s_context);
 
         /// <summary>
         /// Runs every static method marked with [RuntimeInitializeOnLoadMethod] in the assemblies,
@@ -696,7 +683,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Steps frames until the task is done, then gives its result.
+        /// Steps frames until done says so, or maxFrames have run.
         /// </summary>
         public static void RunUntil(Func<bool> done, int maxFrames = 100000)
         {
@@ -737,8 +724,7 @@ namespace UnityEngine
             for (Type t = type; t != null && found == null; t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (withArgument ? 1 : 0))
-                    ?? (withArgument ? null : t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null));
+                    .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (withArgument ? 1 : 0));
             }
             s_messages[(type, methodName + withArgument)] = found;
             return found;
@@ -854,11 +840,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        private static class SynchronizationContextHelper
-        {
-            public static void Set(System.Threading.SynchronizationContext context) => System.Threading.SynchronizationContext.SetSynchronizationContext(context);
-        }
     }
 }
 
@@ -880,7 +861,6 @@ namespace UnityEngine
         }
 
         public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => Children.Count;
         public Transform GetChild(int index) => Children[index];
         public IEnumerator GetEnumerator() => Children.ToArray().GetEnumerator();
 
@@ -921,21 +901,7 @@ namespace UnityEngine
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
-
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
@@ -948,21 +914,10 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
-        public void SetPositionAndRotation(Vector3 newPosition, Quaternion newRotation)
-        {
-            position = newPosition;
-            rotation = newRotation;
-        }
-
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-
-        public Transform Find(string childName) => Children.FirstOrDefault(c => c.name == childName);
     }
 
     [Serializable]
@@ -978,10 +933,6 @@ namespace UnityEngine
         }
 
         public static Vector2 zero => new(0, 0);
-        public float magnitude => MathF.Sqrt(x * x + y * y);
-        public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     [Serializable]
@@ -1001,11 +952,8 @@ namespace UnityEngine
         public static Vector3 zero => new(0, 0, 0);
         public static Vector3 one => new(1, 1, 1);
         public static Vector3 up => new(0, 1, 0);
-        public static Vector3 down => new(0, -1, 0);
         public static Vector3 forward => new(0, 0, 1);
-        public static Vector3 back => new(0, 0, -1);
         public static Vector3 right => new(1, 0, 0);
-        public static Vector3 left => new(-1, 0, 0);
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => MathF.Sqrt(sqrMagnitude);
@@ -1023,9 +971,7 @@ namespace UnityEngine
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -1095,14 +1041,6 @@ namespace UnityEngine
 
         public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            Vector3 f = forward.normalized;
-            float yaw = MathF.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-            float pitch = -MathF.Asin(Mathf.Clamp(f.y, -1f, 1f)) * Mathf.Rad2Deg;
-            return Euler(pitch, yaw, 0f);
-        }
-
         public Vector3 eulerAngles
         {
             get
@@ -1155,8 +1093,6 @@ namespace UnityEngine
         }
 
         public static Color white => new(1, 1, 1, 1);
-        public static Color black => new(0, 0, 0, 1);
-        public static Color clear => new(0, 0, 0, 0);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
@@ -1165,12 +1101,8 @@ namespace UnityEngine
         public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
-        public const float Epsilon = float.Epsilon;
 
         public static float Sin(float f) => MathF.Sin(f);
-        public static float Cos(float f) => MathF.Cos(f);
-        public static float Abs(float f) => MathF.Abs(f);
-        public static float Sqrt(float f) => MathF.Sqrt(f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
@@ -1179,7 +1111,6 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static bool Approximately(float a, float b) => MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), 1e-6f);
 
         public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
 
@@ -1198,24 +1129,18 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float timeScale = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float delta)
         {
             frameCount++;
-            unscaledDeltaTime = delta;
-            unscaledTime += delta;
-            deltaTime = delta * timeScale;
-            time += deltaTime;
+            deltaTime = delta;
+            time += delta;
         }
 
         internal static void ResetClock()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
-            timeScale = 1f;
+            time = deltaTime = 0f;
             frameCount = 0;
         }
     }
@@ -1262,7 +1187,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context = null) => Write(LogType.Warning, message);
         public static void LogError(object message, Object context = null) => Write(LogType.Error, message);
         public static void LogException(Exception exception, Object context = null) => Write(LogType.Exception, exception);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
 
         private static void Write(LogType type, object message)
         {
@@ -1277,7 +1201,6 @@ namespace UnityEngine
         public static string version = "1.0";
         public static string companyName = "DefaultCompany";
         public static string productName = "Garvedex";
-        public static bool isPlaying => true;
         public static event Action<string, string, LogType> logMessageReceived;
         public static event Action quitting;
 
@@ -1590,7 +1513,6 @@ namespace UnityEngine
         private bool _isKinematic;
 
         public float mass = 1f;
-        public bool useGravity = true;
 
         public Vector3 velocity
         {
@@ -1616,14 +1538,6 @@ namespace UnityEngine
                 _isKinematic = value;
             }
         }
-
-        public Vector3 position
-        {
-            get => transform.position;
-            set => transform.position = value;
-        }
-
-        public void MovePosition(Vector3 target) => transform.position = target;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -1664,17 +1578,8 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-    }
-
-    public class BoxCollider : Collider
-    {
-    }
-
-    public class SphereCollider : Collider
-    {
     }
 
     /// <summary>
@@ -1701,9 +1606,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => _parameters[name] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(name, out object v) && (bool)v;
-        public void SetFloat(string name, float value) => _parameters[name] = value;
-        public float GetFloat(string name) => _parameters.TryGetValue(name, out object v) ? (float)v : 0f;
-        public void SetTrigger(string name) => _parameters[name] = true;
     }
 
     public class ParticleSystem : Component
@@ -1712,7 +1614,6 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
         public bool isEmitting => isPlaying;
-        public bool isStopped => !isPlaying;
         public MainModule main => new(this);
 
         public void Play() => isPlaying = true;
@@ -1809,21 +1710,10 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public int cullingMask = -1;
-        public float fieldOfView = 60f;
-
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
     }
 
     public class Texture2D : Object
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        public int width { get; }
-        public int height { get; }
     }
 
     public static class QualitySettings
@@ -1873,7 +1763,6 @@ namespace UnityEngine.SceneManagement
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-        public float progress => 1f;
     }
 
     /// <summary>
@@ -1904,9 +1793,7 @@ namespace UnityEngine.SceneManagement
             s_active = CreateScene("Boot");
         }
 
-        public static int sceneCount => s_scenes.Count(s => s.Value.Loaded) - 1;
-
-        public static Scene CreateScene(string sceneName)
+        private static Scene CreateScene(string sceneName)
         {
             var scene = new Scene(++s_nextHandle);
             s_scenes[scene.handle] = new SceneData { Name = sceneName, Loaded = true };
@@ -1948,12 +1835,6 @@ namespace UnityEngine.SceneManagement
                 s_active = scene;
             }
             return scene;
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneName, mode);
-            return new AsyncOperation();
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ namespace Garvedex
     [CreateAssetMenu(menuName = "Garvedex/Data/LiquidData", fileName = "LiquidData")]
     public class LiquidData : ScriptableObject
     {
-        public Color Color = Color.white;
     }
 
     /// <summary>

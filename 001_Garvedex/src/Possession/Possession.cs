@@ -168,8 +168,5 @@ namespace Garvedex
     /// </summary>
     public class StatusEffect
     {
-        public float Amount;
-        public float Duration;
-        public float StartTime;
     }
 }

@@ -212,7 +212,6 @@ namespace Garvedex.Core.Application
                 GameObject camera = CreateChild(go, $"Player{index + 1}Camera");
                 camera.transform.localPosition = new Vector3(0f, 1.6f, 0f);
                 camera.AddComponent<UnityEngine.Camera>().cullingMask |= 1 << PlayerCamera.GetPlayerOverlayCameraLayerIndex(index);
-                camera.AddComponent<PlayerCamera>();
 
                 go.AddComponent<Rigidbody>();
                 var player = go.AddComponent<Player>();
