@@ -227,7 +227,5 @@ namespace Garvedex
     [Serializable]
     public struct Narration
     {
-        [Narration(NarrationAttribute.NarrationWindowType.Text)]
-        public string Guid;
     }
 }

@@ -57,7 +57,7 @@ namespace Garvedex.Core.Application
             Platform = new DesktopPlatform();
             Platform.ApplyConfig(AppConfig.Platform);
             Platform.Init(GlobalCt).Forget();
-            UnityEngine.Application.quitting += () => Platform.Shutdown().Forget();
+            UnityEngine.Application.quitting += Quit;
 
             State = new AppState();
             ContentDatabase = CreateContentDatabase();
@@ -71,6 +71,12 @@ namespace Garvedex.Core.Application
 
             if (AppConfig.RemoteCommandSupport)
                 ReceiveRemoteCommands().Forget();
+        }
+
+        private static void Quit()
+        {
+            s_cts.Cancel();
+            Platform.Shutdown().Forget();
         }
 
         private static T LoadSettingsAsset<T>(string name) => JsonUtility.FromJson<T>(Resources.Load<TextAsset>(name).text);
@@ -293,23 +299,29 @@ namespace Garvedex.Core.Application
         /// </summary>
         private static async UniTask ReceiveRemoteCommands()
         {
+            CancellationToken ct = GlobalCt;
+            UdpClient client = null;
             try
             {
-                s_remoteCommands = new UdpClient(RemoteCommandPort);
+                client = s_remoteCommands = new UdpClient(RemoteCommandPort);
                 while (true)
                 {
-                    UdpReceiveResult received = await s_remoteCommands.ReceiveAsync(GlobalCt);
+                    UdpReceiveResult received = await client.ReceiveAsync(ct);
                     string command = Encoding.UTF8.GetString(received.Buffer);
                     Platform.Log(LogLevel.INFO, "Remote", $"Received command \"{command}\" from {received.RemoteEndPoint}.");
                     DevConsole.InvokeCommand(command);
                 }
             }
-            catch (OperationCanceledException)
+            catch (Exception ex) when (ex is OperationCanceledException or ObjectDisposedException)
             {
             }
             catch (SocketException ex)
             {
                 Platform.Log(LogLevel.WARN, "Remote", $"Remote commands are off: {ex.Message}");
+            }
+            finally
+            {
+                client?.Dispose();
             }
         }
 
