@@ -326,7 +326,7 @@ namespace Garvedex.Core.Application
         }
 
         /// <summary>
-        /// The platform's update and the auto-save, each frame.
+        /// The platform's update, focus and the auto-save.
         /// </summary>
         private sealed class Runner : MonoBehaviour
         {
@@ -340,6 +340,11 @@ namespace Garvedex.Core.Application
             private void OnDisable()
             {
                 SaveBlocker.OnUnblocked -= OnSaveUnblocked;
+            }
+
+            private void OnApplicationFocus(bool hasFocus)
+            {
+                Platform.FocusChanged(hasFocus);
             }
 
             private void OnSaveUnblocked()
