@@ -696,12 +696,12 @@ namespace UnityEngine
         private static List<MonoBehaviour> LiveBehaviours() =>
             GameObjects.ToArray().SelectMany(go => go.Components.OfType<MonoBehaviour>()).ToList();
 
-        internal static bool Send(object target, string methodName, object argument = null)
+        internal static void Send(object target, string methodName, object argument = null)
         {
             MethodInfo method = FindMessage(target.GetType(), methodName, argument != null);
             if (method == null)
             {
-                return false;
+                return;
             }
             try
             {
@@ -711,7 +711,6 @@ namespace UnityEngine
             {
                 Debug.LogException(ex.InnerException);
             }
-            return true;
         }
 
         private static MethodInfo FindMessage(Type type, string methodName, bool withArgument)
@@ -1246,8 +1245,11 @@ namespace UnityEngine
     {
         public static T Load<T>(string path) where T : Object
         {
-            string file = System.IO.Directory.GetFiles(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources"), "*", System.IO.SearchOption.AllDirectories)
-                .FirstOrDefault(f => string.Equals(System.IO.Path.ChangeExtension(System.IO.Path.GetRelativePath(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources"), f), null), path.Replace('/', System.IO.Path.DirectorySeparatorChar)));
+            string resource = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path);
+            string folder = System.IO.Path.GetDirectoryName(resource);
+            string file = System.IO.Directory.Exists(folder)
+                ? System.IO.Directory.GetFiles(folder, System.IO.Path.GetFileName(resource) + ".*").FirstOrDefault()
+                : null;
             if (file == null || typeof(T) != typeof(TextAsset))
             {
                 return null;
