@@ -122,6 +122,14 @@ namespace Garvedex
         {
             _players.Remove(other.GetComponentInParent<Player>());
         }
+
+        /// <summary>
+        /// No trigger exit comes for the players inside while it is off.
+        /// </summary>
+        private void OnDisable()
+        {
+            _players.Clear();
+        }
     }
 
     /// <summary>

@@ -225,6 +225,8 @@ namespace Garvedex.Tests
         {
             using var game = new Game();
             Player player = LevelPlayer(game);
+            game.Run("SetPlayerCount 2");
+            Possessor second = App.Players.GetPlayerObjects()[1].GetComponent<Possessor>();
             Laundry laundry = BuildWashingMachine();
             GameObject door = Build("Door");
             door.transform.SetParent(laundry.Machine.transform);
@@ -238,6 +240,8 @@ namespace Garvedex.Tests
             Press(player, false);
             Press(player, true);
             Assert.Single(Instances("event:/Open"));
+            second.Possess(controllable);
+            second.Leave();
             player.GetComponent<Possessor>().Leave();
             Press(player, false);
             Press(player, true);
@@ -515,8 +519,23 @@ namespace Garvedex.Tests
             Events.EventQueue.Enqueue(new PossessorUnpossessEvent { Controllable = a });
             Events.EventQueue.Flush();
             Assert.Empty(unpossess.Received);
-            Events.EventQueue.Flush<PossessorUnpossessEvent>();
+            Events.EventQueue.EventQueues.Remove(typeof(Echoed));
+            Events.EventQueue.Subscribe(new Echo());
+            Events.EventQueue.Enqueue(new PossessorPossessEvent { Controllable = a });
+            Engine.Step();
             Assert.Equal(new[] { a }, unpossess.Received);
+        }
+
+        private struct Echoed
+        {
+        }
+
+        /// <summary>
+        /// Enqueues the first event of a type during the global flush.
+        /// </summary>
+        private sealed class Echo : Events.IEventReceiver<PossessorPossessEvent>
+        {
+            public void OnEvent(PossessorPossessEvent data) => Events.EventQueue.Enqueue(new Echoed());
         }
 
         [Fact]

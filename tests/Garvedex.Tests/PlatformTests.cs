@@ -61,6 +61,7 @@ namespace Garvedex.Tests
         public void CompletingThePlaythroughIsSavedUnlessSavingIsBlocked()
         {
             using var game = new Game();
+            game.Run("LoadLevel Lobby");
 
             game.Run("stats.SetDidCompletePlaythrough true");
             SaveBlocker.Block();
@@ -88,8 +89,10 @@ namespace Garvedex.Tests
             hat.Rigidbody.velocity = new Vector3(0, -1, 0);
             Assert.Equal("Saved game...", game.Run("GameSave_Save g1"));
             Assert.Contains("g1", game.Run("GameSave_List").Split('\n'));
+            game.Run("achievement.Unlock FoundDucky");
             game.Run("LoadMainMenu");
             Assert.Equal("Loading g1...", game.Run("GameSave_Load g1"));
+            Assert.Contains(AchievementType.FoundDucky, App.State.Stats.UnlockedAchievements);
 
             EntityObject loaded = Object.FindObjectsOfType<EntityObject>().Single();
             Assert.Equal(hat.ID, loaded.ID);
@@ -99,7 +102,7 @@ namespace Garvedex.Tests
             Assert.Equal(Levels.LevelEnum.Lobby, App.State.LoadedLevelInfo.LevelEnum);
 
             game.Run("Stats_Save s1");
-            Assert.Equal("s1", game.Run("Stats_List"));
+            Assert.Equal("default\ns1", game.Run("Stats_List"));
             Assert.Equal("Deleting ...", game.Run("DeleteAllSaveData"));
             Assert.Equal("No game saves found!\nNo stats found!", game.Run("GameSave_List") + "\n" + game.Run("Stats_List"));
         }

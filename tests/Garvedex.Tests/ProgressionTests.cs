@@ -100,6 +100,10 @@ namespace Garvedex.Tests
             Assert.True(damoki.Progression.IsCompleted && !damoki.Progression.IsActive);
             Assert.False(damoki.Trigger.gameObject.activeSelf);
             Assert.Equal(1, SpawnSounds());
+
+            damoki.Progression.Activate();
+            Engine.Step();
+            Assert.False(damoki.Camera.IsActive);
         }
 
         [Fact]

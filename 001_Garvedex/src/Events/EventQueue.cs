@@ -119,9 +119,7 @@ namespace Garvedex.Events
 
         public static void Flush()
         {
-            // Iterates the live dictionary, so a listener that creates a queue for a new type
-            // during this flush would invalidate the enumeration.
-            foreach (var (_, queue) in EventQueues)
+            foreach (var queue in EventQueues.Values.ToArray())
             {
                 if (!queue.HasCustomBehaviour)
                 {

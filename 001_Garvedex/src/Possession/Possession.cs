@@ -48,6 +48,8 @@ namespace Garvedex
 
             if (Controllable != null)
                 Leave();
+            if (controllable.IsPossessed)
+                controllable.Possessor.Leave();
 
             Controllable = controllable;
             controllable.SetPossessor(this);

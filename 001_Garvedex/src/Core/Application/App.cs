@@ -91,7 +91,7 @@ namespace Garvedex.Core.Application
         }
 
         /// <summary>
-        /// Saves the stats and the loaded level with every entity in it.
+        /// Saves the loaded level with every entity in it, and the stats in their own save.
         /// </summary>
         public static void SaveGame(string saveName)
         {
@@ -101,6 +101,7 @@ namespace Garvedex.Core.Application
                 Level = new LevelState { Entities = LevelEntities().Select(e => e.Save()).ToList() }
             };
             Platform.Save(IPlatformStorageAPI.SaveFile.GameSave, State, saveName);
+            SaveStats();
         }
 
         public static void SaveStats()

@@ -188,7 +188,6 @@ namespace Garvedex.Platforms.Desktop
                     Services.Serialization.Serialize.Block(writer, StatsMagic, ContentVersion, data.Stats, WriteStats);
                     break;
                 case IPlatformStorageAPI.SaveFile.GameSave:
-                    Services.Serialization.Serialize.Block(writer, StatsMagic, ContentVersion, data.Stats, WriteStats);
                     Services.Serialization.Serialize.Block(writer, GameMagic, ContentVersion, data.Game, WriteGame);
                     break;
             }
@@ -207,9 +206,7 @@ namespace Garvedex.Platforms.Desktop
                     data.Stats = Services.Serialization.Serialize.Block(reader, StatsMagic, ContentVersion, null, ReadStats);
                     break;
                 case IPlatformStorageAPI.SaveFile.GameSave:
-                    AppState.StatsState stats = Services.Serialization.Serialize.Block(reader, StatsMagic, ContentVersion, null, ReadStats);
                     data.Game = Services.Serialization.Serialize.Block(reader, GameMagic, ContentVersion, null, ReadGame);
-                    data.Stats = stats;
                     break;
             }
         }
