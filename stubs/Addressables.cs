@@ -14,7 +14,6 @@ namespace UnityEngine.AddressableAssets
 
         public AssetReference(string guid) => m_AssetGUID = guid;
 
-        public string AssetGUID => m_AssetGUID;
         public Object editorAsset => _asset;
 
         public virtual bool ValidateAsset(Object obj) => true;

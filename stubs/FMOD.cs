@@ -49,7 +49,6 @@ namespace FMOD.Studio
     public enum PLAYBACK_STATE
     {
         PLAYING,
-        SUSTAINING,
         STOPPED,
         STARTING,
         STOPPING
@@ -75,7 +74,6 @@ namespace FMOD.Studio
 
     internal sealed class StudioEvent
     {
-        public string Path;
         public readonly Dictionary<string, PARAMETER_ID> Parameters = new();
         public readonly List<StudioInstance> Instances = new();
     }
@@ -87,8 +85,6 @@ namespace FMOD.Studio
         public int StateFrame;
         public bool Released;
         public readonly Dictionary<PARAMETER_ID, float> Values = new();
-        public ATTRIBUTES_3D Attributes;
-        public Transform AttachedTo;
     }
 
     public struct EventDescription
@@ -192,15 +188,10 @@ namespace FMOD.Studio
             return isValid() && Handle.Values.TryGetValue(id, out value) ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
 
-        public RESULT set3DAttributes(ATTRIBUTES_3D attributes)
-        {
-            if (!isValid())
-            {
-                return RESULT.ERR_INVALID_HANDLE;
-            }
-            Handle.Attributes = attributes;
-            return RESULT.OK;
-        }
+        /// <summary>
+        /// Nothing is heard, so where a sound is placed is not kept.
+        /// </summary>
+        public RESULT set3DAttributes(ATTRIBUTES_3D attributes) => isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
     }
 
     /// <summary>
@@ -222,7 +213,7 @@ namespace FMOD.Studio
             }
             if (!s_events.TryGetValue(key, out StudioEvent studioEvent))
             {
-                studioEvent = new StudioEvent { Path = key };
+                studioEvent = new StudioEvent();
                 s_events[key] = studioEvent;
             }
             return studioEvent;
@@ -257,11 +248,6 @@ namespace FMOD.Studio
 
         public static void Update(StudioInstance instance)
         {
-            if (instance.AttachedTo)
-            {
-                Vector3 p = instance.AttachedTo.position;
-                instance.Attributes.position = new VECTOR { x = p.x, y = p.y, z = p.z };
-            }
             if (instance.Released && instance.State == PLAYBACK_STATE.STOPPED)
             {
                 instance.Event.Instances.Remove(instance);
@@ -278,9 +264,7 @@ namespace FMODUnity
         public FMOD.GUID Guid;
         public string Path;
 
-        public bool IsNull => Guid.IsNull && string.IsNullOrEmpty(Path);
         internal string Key => string.IsNullOrEmpty(Path) ? Guid.ToString() : Path;
-        public override string ToString() => Key;
     }
 
     public static class RuntimeUtils
@@ -308,13 +292,11 @@ namespace FMODUnity
             instance.release();
         }
 
+        /// <summary>
+        /// Nothing is heard, so the instance need not follow the object.
+        /// </summary>
         public static void AttachInstanceToGameObject(FMOD.Studio.EventInstance instance, Transform transform, Rigidbody rigidBody = null)
         {
-            if (instance.isValid())
-            {
-                instance.Handle.AttachedTo = transform;
-                FMOD.Studio.Studio.Update(instance.Handle);
-            }
         }
     }
 }

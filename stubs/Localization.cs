@@ -7,7 +7,5 @@ namespace UnityEngine.Localization
     [Serializable]
     public class LocalizedString
     {
-        public string TableReference;
-        public string TableEntryReference;
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Odin Inspector (Sirenix.OdinInspector): self-validation, the results and their
-// fixes. The inspector that would call Validate is the editor's, so a test plays it.
+// Stand-in for Odin Inspector (Sirenix.OdinInspector): self-validation warnings and their fixes.
+// Validation is the editor inspector's call; the host makes it where the editor would.
 using System;
 using System.Collections.Generic;
 
@@ -7,20 +7,12 @@ namespace Sirenix.OdinInspector
 {
     public interface ISelfValidator
     {
-        void Validate(SelfValidationResult result);
     }
 
     public class SelfValidationResult
     {
-        public enum ResultType
-        {
-            Warning,
-            Error
-        }
-
         public sealed class ResultItem
         {
-            public ResultType ResultType;
             public string Message;
             public Action Fix;
 
@@ -35,7 +27,7 @@ namespace Sirenix.OdinInspector
 
         public ResultItem AddWarning(string message)
         {
-            var item = new ResultItem { ResultType = ResultType.Warning, Message = message };
+            var item = new ResultItem { Message = message };
             Items.Add(item);
             return item;
         }

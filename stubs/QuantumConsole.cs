@@ -1,7 +1,7 @@
 // Stand-in for Quantum Console (QFSW.QC): the command attributes, the command table built from
 // the loaded assemblies, argument parsing with custom parsers, suggestions with custom suggestors
 // and tags, the string builder pool, and the console itself, which prints each result to its
-// output. Task and UniTask results are printed when they finish, while frames go on.
+// output. Task results are printed when they finish, while frames go on.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -74,8 +74,6 @@ namespace QFSW.QC
     public sealed class SuggestionContext
     {
         public IQcSuggestorTag[] Tags = Array.Empty<IQcSuggestorTag>();
-        public Type TargetType;
-        public string Prompt = "";
 
         public bool HasTag<T>() where T : IQcSuggestorTag => Tags.OfType<T>().Any();
 
@@ -167,8 +165,6 @@ namespace QFSW.QC
         private static readonly Dictionary<Type, IQcParser> s_parsers = new();
         private static readonly List<IQcSuggestor> s_suggestors = new();
 
-        public static IReadOnlyList<CommandData> GetAllCommands() => s_commands;
-
         /// <summary>
         /// Reads every [Command] in the loaded assemblies: each is named by the [CommandPrefix] of
         /// its declaring types, outermost first, then its method name; an alias adds a second name.
@@ -217,8 +213,6 @@ namespace QFSW.QC
             string outer = type.DeclaringType != null ? Prefix(type.DeclaringType) : "";
             return outer + string.Concat(type.GetCustomAttributes<CommandPrefixAttribute>().Select(p => p.Prefix));
         }
-
-        public static object InvokeCommand(string commandString) => InvokeCommand(commandString, out _);
 
         internal static object InvokeCommand(string commandString, out Type returnType)
         {
@@ -388,9 +382,7 @@ namespace QFSW.QC
                 ParameterInfo parameter = command.Parameters[index];
                 var context = new SuggestionContext
                 {
-                    Tags = parameter.GetCustomAttributes<SuggestorTagAttribute>().SelectMany(a => a.GetSuggestorTags()).ToArray(),
-                    TargetType = parameter.ParameterType,
-                    Prompt = prompt
+                    Tags = parameter.GetCustomAttributes<SuggestorTagAttribute>().SelectMany(a => a.GetSuggestorTags()).ToArray()
                 };
                 foreach (IQcSuggestor suggestor in s_suggestors)
                 {
@@ -427,13 +419,7 @@ namespace QFSW.QC
             {
                 object result = QuantumConsoleProcessor.InvokeCommand(command, out Type returnType);
                 Type resultType = returnType.IsGenericType ? returnType.GenericTypeArguments[0] : null;
-                Task task = result switch
-                {
-                    Task t => t,
-                    Cysharp.Threading.Tasks.UniTask u => u.AsTask(),
-                    _ => result?.GetType().GetMethod("AsTask")?.Invoke(result, null) as Task
-                };
-                if (task != null)
+                if (result is Task task)
                 {
                     _pending.Add((task, resultType));
                 }

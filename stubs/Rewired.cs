@@ -12,10 +12,6 @@ namespace Rewired
         private readonly Dictionary<int, int> _downFrames = new();
         private readonly Dictionary<int, float> _axes = new();
 
-        internal Player(int id) => this.id = id;
-
-        public int id { get; }
-
         public bool GetButton(int actionId) => _buttons.TryGetValue(actionId, out bool held) && held;
         public bool GetButtonDown(int actionId) => GetButton(actionId) && _downFrames.TryGetValue(actionId, out int f) && f == Time.frameCount;
         public float GetAxis(int actionId) => _axes.TryGetValue(actionId, out float value) ? value : 0f;
@@ -47,7 +43,7 @@ namespace Rewired
             {
                 if (!_players.TryGetValue(playerId, out Player player))
                 {
-                    player = new Player(playerId);
+                    player = new Player();
                     _players[playerId] = player;
                 }
                 return player;

@@ -9,13 +9,6 @@ namespace Eflatun.SceneReference
     {
         [SerializeField] private string path = "";
 
-        public SceneReference()
-        {
-        }
-
-        public SceneReference(string path) => this.path = path;
-
-        public string Path => path;
         public string Name => System.IO.Path.GetFileNameWithoutExtension(path);
         public bool IsSafeToUse => !string.IsNullOrEmpty(path);
     }

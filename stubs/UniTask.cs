@@ -1,5 +1,5 @@
 // Stand-in for UniTask (Cysharp.Threading.Tasks): awaitable tasks on Unity's main loop. Here a
-// UniTask wraps a Task; delays and yields are counted in engine frames.
+// UniTask wraps a Task; WaitUntil is checked at the end of each engine frame.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -26,21 +26,6 @@ namespace Cysharp.Threading.Tasks
         public void Forget() => AsTask().ContinueWith(t => Debug.LogException(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
 
         public static UniTask<T> FromResult<T>(T value) => new(Task.FromResult(value));
-
-        /// <summary>
-        /// Completes in the first frame whose game time has reached the delay.
-        /// </summary>
-        public static UniTask Delay(int millisecondsDelay, bool ignoreTimeScale = false, CancellationToken cancellationToken = default)
-        {
-            float end = Time.time + millisecondsDelay / 1000f;
-            return WaitUntil(() => Time.time >= end, cancellationToken);
-        }
-
-        public static UniTask Yield(CancellationToken cancellationToken = default)
-        {
-            int frame = Time.frameCount;
-            return WaitUntil(() => Time.frameCount > frame, cancellationToken);
-        }
 
         public static UniTask WaitUntil(Func<bool> predicate, CancellationToken cancellationToken = default)
         {
@@ -75,7 +60,6 @@ namespace Cysharp.Threading.Tasks
         }
     }
 
-    [AsyncMethodBuilder(typeof(CompilerServices.AsyncUniTaskMethodBuilder<>))]
     public readonly struct UniTask<T>
     {
         private readonly Task<T> _task;
@@ -85,8 +69,6 @@ namespace Cysharp.Threading.Tasks
         public Task<T> AsTask() => _task ?? Task.FromResult<T>(default);
 
         public TaskAwaiter<T> GetAwaiter() => AsTask().GetAwaiter();
-
-        public static implicit operator UniTask(UniTask<T> task) => new(task.AsTask());
     }
 }
 
@@ -101,24 +83,6 @@ namespace Cysharp.Threading.Tasks.CompilerServices
         public void Start<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : IAsyncStateMachine => _inner.Start(ref stateMachine);
         public void SetStateMachine(IAsyncStateMachine stateMachine) => _inner.SetStateMachine(stateMachine);
         public void SetResult() => _inner.SetResult();
-        public void SetException(Exception exception) => _inner.SetException(exception);
-
-        public void AwaitOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)
-            where TAwaiter : INotifyCompletion where TStateMachine : IAsyncStateMachine => _inner.AwaitOnCompleted(ref awaiter, ref stateMachine);
-
-        public void AwaitUnsafeOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)
-            where TAwaiter : ICriticalNotifyCompletion where TStateMachine : IAsyncStateMachine => _inner.AwaitUnsafeOnCompleted(ref awaiter, ref stateMachine);
-    }
-
-    public struct AsyncUniTaskMethodBuilder<T>
-    {
-        private AsyncTaskMethodBuilder<T> _inner;
-
-        public static AsyncUniTaskMethodBuilder<T> Create() => new() { _inner = AsyncTaskMethodBuilder<T>.Create() };
-        public UniTask<T> Task => new(_inner.Task);
-        public void Start<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : IAsyncStateMachine => _inner.Start(ref stateMachine);
-        public void SetStateMachine(IAsyncStateMachine stateMachine) => _inner.SetStateMachine(stateMachine);
-        public void SetResult(T result) => _inner.SetResult(result);
         public void SetException(Exception exception) => _inner.SetException(exception);
 
         public void AwaitOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)

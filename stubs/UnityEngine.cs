@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine and UnityEngine.SceneManagement): objects and their
 // component lifecycle, the frame loop with coroutines, transforms and the maths types, input,
-// time, logging and scenes. Nothing is drawn.
+// time, logging, resources, reading JSON, physics bodies (no simulation) and scenes. Nothing is
+// drawn.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,8 +67,6 @@ namespace UnityEngine
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
             SceneManager.MoveGameObjectToScene(go.transform.root.gameObject, SceneManager.DontDestroyOnLoadScene);
         }
-
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
         {
@@ -145,7 +144,6 @@ namespace UnityEngine
             {
                 var go = new GameObject(source.name);
                 go.layer = source.layer;
-                go.tag = source.tag;
                 go.SetActiveSilently(source.activeSelf);
                 map[source] = go;
                 map[source.transform] = go.transform;
@@ -191,7 +189,6 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
         HideInInspector = 2
     }
 
@@ -202,13 +199,8 @@ namespace UnityEngine
         private bool _activeSelf = true;
 
         public int layer;
-        public string tag = "Untagged";
 
         public Transform transform { get; }
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -220,15 +212,11 @@ namespace UnityEngine
             Engine.GameObjects.Add(this);
         }
 
-        public GameObject gameObject => this;
-
         public bool activeSelf => _activeSelf;
 
         public bool activeInHierarchy => !Destroyed && _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public Scene scene => transform.root.gameObject.OwnScene;
-
-        public bool CompareTag(string value) => tag == value;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -371,8 +359,6 @@ namespace UnityEngine
             Destroyed = true;
             Engine.GameObjects.Remove(this);
         }
-
-        public static GameObject Find(string name) => Engine.GameObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
     }
 
     public class Component : Object
@@ -390,8 +376,6 @@ namespace UnityEngine
             get => _gameObject.name;
             set => _gameObject.name = value;
         }
-
-        public string tag => _gameObject.tag;
 
         internal void Attach(GameObject owner) => _gameObject = owner;
 
@@ -445,9 +429,7 @@ namespace UnityEngine
             Destroyed = true;
         }
 
-        public bool CompareTag(string value) => _gameObject.CompareTag(value);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
@@ -579,8 +561,8 @@ namespace UnityEngine
         private static readonly MainThreadContext s_context = new();
 
         /// <summary>
-        /// Raised at the end of every frame, after LateUpdate; device stand-ins latch their state
-        /// here.
+        /// Raised at the end of every frame, after LateUpdate: UniTask's waits and the FMOD studio
+        /// update run here.
         /// </summary>
         public static event Action FrameEnded;
 
@@ -599,10 +581,8 @@ namespace UnityEngine
             var methods = assemblies
                 .SelectMany(a => a.GetTypes())
                 .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Select(m => (Method: m, Attribute: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
-                .Where(x => x.Attribute != null)
-                .OrderBy(x => x.Attribute.loadType == RuntimeInitializeLoadType.AfterSceneLoad ? 1 : 0);
-            foreach (var (method, _) in methods.ToList())
+                .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute)));
+            foreach (MethodInfo method in methods.ToList())
             {
                 method.Invoke(null, null);
             }
@@ -914,9 +894,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-
     }
 
     [Serializable]
@@ -974,17 +951,13 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
         public override bool Equals(object obj) => obj is Vector3 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     [Serializable]
@@ -1071,8 +1044,6 @@ namespace UnityEngine
             }
             return wrapped >= 359.9999f ? 0f : wrapped;
         }
-
-        public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 
     [Serializable]
@@ -1092,7 +1063,6 @@ namespace UnityEngine
         }
 
         public static Color white => new(1, 1, 1, 1);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public static class Mathf
@@ -1107,7 +1077,6 @@ namespace UnityEngine
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
@@ -1146,12 +1115,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        F1 = 282
+        O = 111
     }
 
     /// <summary>
@@ -1170,8 +1134,6 @@ namespace UnityEngine
 
     public enum LogType
     {
-        Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -1184,7 +1146,6 @@ namespace UnityEngine
     {
         public static void Log(object message, Object context = null) => Write(LogType.Log, message);
         public static void LogWarning(object message, Object context = null) => Write(LogType.Warning, message);
-        public static void LogError(object message, Object context = null) => Write(LogType.Error, message);
         public static void LogException(Exception exception, Object context = null) => Write(LogType.Exception, exception);
 
         private static void Write(LogType type, object message)
@@ -1267,11 +1228,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header)
@@ -1323,41 +1279,23 @@ namespace UnityEngine
     {
     }
 
-    public enum RuntimeInitializeLoadType
-    {
-        AfterSceneLoad = 0,
-        BeforeSceneLoad = 1
-    }
-
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType = RuntimeInitializeLoadType.AfterSceneLoad)
-        {
-            this.loadType = loadType;
-        }
-
-        public RuntimeInitializeLoadType loadType { get; }
     }
 
     public interface ISerializationCallbackReceiver
     {
-        void OnBeforeSerialize();
         void OnAfterDeserialize();
     }
 
     /// <summary>
-    /// Serialises what Unity serialises: public and [SerializeField] fields, nested serialisable
-    /// types, arrays and lists, enums as numbers and fixed byte buffers as hex text.
+    /// Reads what Unity serialises: public and [SerializeField] fields, nested serialisable types,
+    /// arrays and lists, enums as numbers or names and fixed byte buffers as hex text.
     /// </summary>
     public static class JsonUtility
     {
-        public static T FromJson<T>(string json) => (T)Read(System.Text.Json.Nodes.JsonNode.Parse(json), typeof(T), null);
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => Read(System.Text.Json.Nodes.JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
-
-        public static string ToJson(object obj, bool prettyPrint = false) =>
-            Write(obj, obj.GetType()).ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = prettyPrint });
+        public static T FromJson<T>(string json) => (T)Read(System.Text.Json.Nodes.JsonNode.Parse(json), typeof(T));
 
         private static IEnumerable<FieldInfo> Fields(Type type)
         {
@@ -1375,7 +1313,7 @@ namespace UnityEngine
             typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type)
             : type == typeof(string) ? null : Activator.CreateInstance(type, true);
 
-        private static object Read(System.Text.Json.Nodes.JsonNode node, Type type, object existing)
+        private static object Read(System.Text.Json.Nodes.JsonNode node, Type type)
         {
             if (node == null)
             {
@@ -1392,18 +1330,18 @@ namespace UnityEngine
             }
             if (type.IsArray)
             {
-                return node.AsArray().Select(n => Read(n, type.GetElementType(), null)).ToArrayOf(type.GetElementType());
+                return node.AsArray().Select(n => Read(n, type.GetElementType())).ToArrayOf(type.GetElementType());
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
                 foreach (var item in node.AsArray())
                 {
-                    list.Add(Read(item, type.GetGenericArguments()[0], null));
+                    list.Add(Read(item, type.GetGenericArguments()[0]));
                 }
                 return list;
             }
-            object target = existing ?? Create(type);
+            object target = Create(type);
             var obj = node.AsObject();
             foreach (FieldInfo field in Fields(type))
             {
@@ -1412,42 +1350,10 @@ namespace UnityEngine
                     continue;
                 }
                 var buffer = field.GetCustomAttribute<System.Runtime.CompilerServices.FixedBufferAttribute>();
-                field.SetValue(target, buffer != null ? FromHex(child.GetValue<string>(), field.FieldType) : Read(child, field.FieldType, null));
+                field.SetValue(target, buffer != null ? FromHex(child.GetValue<string>(), field.FieldType) : Read(child, field.FieldType));
             }
             (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             return target;
-        }
-
-        private static System.Text.Json.Nodes.JsonNode Write(object value, Type type)
-        {
-            switch (value)
-            {
-                case null:
-                    return null;
-                case Enum:
-                    return System.Text.Json.Nodes.JsonValue.Create(Convert.ToInt64(value));
-                case string or bool or char:
-                    return System.Text.Json.Nodes.JsonValue.Create(value.ToString() is var s && value is bool b ? (object)b : s);
-                case IConvertible when type.IsPrimitive:
-                    return System.Text.Json.Nodes.JsonValue.Create(Convert.ToDouble(value));
-                case IList list:
-                    var array = new System.Text.Json.Nodes.JsonArray();
-                    foreach (object item in list)
-                    {
-                        array.Add(Write(item, item?.GetType()));
-                    }
-                    return array;
-            }
-            (value as ISerializationCallbackReceiver)?.OnBeforeSerialize();
-            var obj = new System.Text.Json.Nodes.JsonObject();
-            foreach (FieldInfo field in Fields(type))
-            {
-                object fieldValue = field.GetValue(value);
-                obj[field.Name] = field.IsDefined(typeof(System.Runtime.CompilerServices.FixedBufferAttribute))
-                    ? ToHex(fieldValue)
-                    : Write(fieldValue, fieldValue?.GetType() ?? field.FieldType);
-            }
-            return obj;
         }
 
         private static object FromHex(string hex, Type bufferType)
@@ -1458,23 +1364,6 @@ namespace UnityEngine
             {
                 System.Runtime.InteropServices.Marshal.Copy(bytes, 0, ptr, bytes.Length);
                 return System.Runtime.InteropServices.Marshal.PtrToStructure(ptr, bufferType);
-            }
-            finally
-            {
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
-            }
-        }
-
-        private static string ToHex(object buffer)
-        {
-            int size = System.Runtime.InteropServices.Marshal.SizeOf(buffer);
-            IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
-            try
-            {
-                System.Runtime.InteropServices.Marshal.StructureToPtr(buffer, ptr, false);
-                var bytes = new byte[size];
-                System.Runtime.InteropServices.Marshal.Copy(ptr, bytes, 0, size);
-                return Convert.ToHexString(bytes);
             }
             finally
             {
@@ -1497,9 +1386,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        Impulse = 1
     }
 
     /// <summary>
@@ -1552,14 +1439,8 @@ namespace UnityEngine
                 case ForceMode.Force:
                     _force += force;
                     break;
-                case ForceMode.Acceleration:
-                    _force += force * mass;
-                    break;
                 case ForceMode.Impulse:
                     _velocity += force / mass;
-                    break;
-                case ForceMode.VelocityChange:
-                    _velocity += force;
                     break;
             }
         }
@@ -1589,17 +1470,6 @@ namespace UnityEngine
     /// </summary>
     public class Collision
     {
-        public Collision(Collider collider, Vector3 relativeVelocity = default)
-        {
-            this.collider = collider;
-            this.relativeVelocity = relativeVelocity;
-        }
-
-        public Collider collider { get; }
-        public Vector3 relativeVelocity { get; }
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public class Animator : Behaviour
@@ -1655,53 +1525,19 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-        }
-
         public Material(string name) => this.name = name;
-
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
     {
-        private Material _material;
-        private bool _instanced;
-
-        public bool enabled = true;
-
-        public Material sharedMaterial
-        {
-            get => _material;
-            set
-            {
-                _material = value;
-                _instanced = false;
-            }
-        }
+        public Material sharedMaterial;
 
         /// <summary>
-        /// Reading gives this renderer its own copy of the shared material, as Unity does.
+        /// Setting gives this renderer the material as its own.
         /// </summary>
         public Material material
         {
-            get
-            {
-                if (!_instanced && _material != null)
-                {
-                    _material = new Material(_material) { name = _material.name + " (Instance)" };
-                    _instanced = true;
-                }
-                return _material;
-            }
-            set
-            {
-                _material = value;
-                _instanced = true;
-            }
+            set => sharedMaterial = value;
         }
     }
 
@@ -1750,7 +1586,6 @@ namespace UnityEngine.SceneManagement
         public int handle { get; }
         public string name => SceneManager.Data(this)?.Name;
         public bool isLoaded => SceneManager.Data(this)?.Loaded ?? false;
-        public bool IsValid() => SceneManager.Data(this) != null;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -1764,7 +1599,6 @@ namespace UnityEngine.SceneManagement
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
     }
 
     /// <summary>

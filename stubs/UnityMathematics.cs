@@ -6,14 +6,6 @@ namespace Unity.Mathematics
     [Serializable]
     public struct float2
     {
-        public float x;
-        public float y;
-
-        public float2(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-        }
     }
 
     public static class math

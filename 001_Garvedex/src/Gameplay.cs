@@ -15,14 +15,10 @@ namespace Garvedex
         public static float MoveSpeedMultiplier = 1f;
 
         /// <summary>
-        /// How long the cameras take to blend back from the cutscene camera that was last switched
-        /// off.
+        /// The cameras blend back over blendTime; no camera is drawn, so only the switch is kept.
         /// </summary>
-        public static float CutsceneBlendTime { get; private set; }
-
         public static void DisableCutsceneCamera(GameObject virtualCamera, float blendTime = DefaultCutsceneBlendTime)
         {
-            CutsceneBlendTime = blendTime;
             virtualCamera.SetActive(false);
         }
     }
@@ -34,8 +30,6 @@ namespace Garvedex
     {
         [SerializeField]
         private float _blendTime = GameplayUtils.DefaultCutsceneBlendTime;
-
-        public bool IsActive => gameObject.activeSelf;
 
         public void Activate()
         {
@@ -172,15 +166,6 @@ namespace Garvedex
         private SoundPathVariable _music;
 
         private FMOD.Studio.EventInstance _instance;
-
-        public bool IsPlaying
-        {
-            get
-            {
-                _instance.getPlaybackState(out FMOD.Studio.PLAYBACK_STATE state);
-                return state != FMOD.Studio.PLAYBACK_STATE.STOPPED;
-            }
-        }
 
         private void OnEnable()
         {

@@ -8,7 +8,6 @@ namespace Garvedex
     /// <summary>
     /// An FMOD event chosen in the inspector, usable wherever an EventReference is.
     /// </summary>
-    [CreateAssetMenu(menuName = "Garvedex/Data/SoundPathVariable", fileName = "SoundPathVariable")]
     public class SoundPathVariable : ScriptableObject
     {
         public EventReference Event;

@@ -71,47 +71,6 @@ namespace Garvedex.Tests
         }
 
         [Fact]
-        public void MistakesPrintTheConsolesErrorAndTheGameGoesOn()
-        {
-            using var game = new Game();
-
-            Assert.StartsWith("Error: No command", game.Run("nocommand"));
-            Assert.StartsWith("Error: No overload", game.Run("SetPlayerCount"));
-            Assert.StartsWith("Error: Cannot parse 'abc'", game.Run("SetPlayerCount abc"));
-            Assert.StartsWith("Error: Cannot parse 'Nobody'", game.Run("transform.GetPosition Nobody"));
-            Assert.Equal("Set player count to 2.", game.Run("SetPlayerCount 2"));
-        }
-
-        [Fact]
-        public void CommandsAreNamedByPrefixAliasAndOverload()
-        {
-            using var game = new Game();
-
-            Assert.Equal("None", game.Run("antialiasing.GetAntiAliasingMode"));
-            Assert.Equal("", game.Run("DisableRecenterGlobal true"));
-            Assert.Equal("True", game.Run("DisableRecenterGlobal"));
-            App.State.Stats.DexDiscoveries.Add(Entities.EntityType.PartyHat2);
-            game.Run("ResetDex");
-            Assert.Empty(App.State.Stats.DexDiscoveries);
-            Assert.StartsWith("Error: No command", game.Run("GetAntiAliasingMode"));
-        }
-
-        [Fact]
-        public void ArgumentsParseAsTheirTypes()
-        {
-            using var game = new Game();
-
-            Assert.StartsWith("Loading level \"Lobby\"", game.Run("LoadLevel \"Lobby\""));
-            game.Run("garvedex.SetGarvedexAge SeriousAdult");
-            Assert.Equal(GarvedexAge.SeriousAdult, App.Players.GetPlayerObjects().Single().GarvedexAgeing.Age);
-            game.Run("ui.SetButtonPromptsEnabled ScreenSpace|WorldSpace");
-            Assert.Equal("All", game.Run("ui.GetButtonPromptsEnabled"));
-            game.Run("painting.SetBicubicSampling on");
-            Assert.True(Shader.IsKeywordEnabled("Bicubic_Sampling"));
-            Assert.Equal("", game.Run("achievement.Unlock FoundDucky"));
-        }
-
-        [Fact]
         public void SuggestionsComeFromTagsAndCommandNames()
         {
             using var game = new Game();

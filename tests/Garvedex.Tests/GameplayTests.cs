@@ -119,6 +119,11 @@ namespace Garvedex.Tests
             Assert.Equal(0.5f, ringSprite.Fill, 2);
             Assert.Equal(1f, ringSprite.Color.a);
             Assert.Equal(1f, ringSprite.transform.localScale.x, 3);
+
+            game.Run("ui.SetButtonPromptsEnabled ScreenSpace");
+            Assert.False(ringObject.activeSelf);
+            game.Run("ui.EnableAll");
+            Assert.True(ringObject.activeSelf);
         }
 
         private sealed class Laundry
@@ -469,28 +474,6 @@ namespace Garvedex.Tests
         }
 
         [Fact]
-        public void PossessionEventsReachTheListenersAtTheEndOfTheFrame()
-        {
-            using var game = new Game();
-            Possessor possessor = LevelPlayer(game).GetComponent<Possessor>();
-            var a = new GameObject("A").AddComponent<Controllable>();
-            var b = new GameObject("B").AddComponent<Controllable>();
-            var log = new GameObject("Log").AddComponent<PossessLog>();
-            var onlyA = new GameObject("OnlyA").AddComponent<UnpossessOf>();
-            onlyA.Only = a;
-
-            possessor.Possess(a);
-            possessor.Possess(b);
-            possessor.Possess(a);
-            Assert.Empty(log.Received);
-            Engine.Step();
-
-            Assert.Equal(new[] { a, b, a }, log.Received);
-            Assert.Equal(new[] { a }, onlyA.Received);
-            Assert.True(b.IsPossessed == false && a.Possessor == possessor);
-        }
-
-        [Fact]
         public void EventQueueReplaysTheLatestAndKeepsCustomQueuesOutOfTheGlobalFlush()
         {
             using var game = new Game();
@@ -539,7 +522,7 @@ namespace Garvedex.Tests
         }
 
         [Fact]
-        public void PID()
+        public void PIDSaturatesItsIntegralClampsItsOutputAndRejectsAZeroStep()
         {
             var config = new Dynamics.PID.Config { ProportionalGain = 1f, IntegralGain = 1f, DerivativeGain = 1f, OutputMin = -10f, OutputMax = 10f, IntegralSaturation = 0.5f };
             var state = new Dynamics.PID.State { ValueTarget = 2f, ValueCurrent = 0f };

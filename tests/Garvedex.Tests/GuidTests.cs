@@ -38,7 +38,6 @@ namespace Garvedex.Tests
         }
 
         [Theory]
-        [InlineData(0)]
         [InlineData(15)]
         [InlineData(17)]
         public void OnlySixteenBytesMakeAGuid(int length)

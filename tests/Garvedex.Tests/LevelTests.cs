@@ -40,7 +40,7 @@ namespace Garvedex.Tests
             game.Run("dex.DiscoverAll");
             Assert.Equal(types, App.State.Stats.DexDiscoveries.Count);
             game.Run("dex.UnDiscover PartyHat2");
-            Assert.False(DexManager.Instance.IsDiscovered(EntityType.PartyHat2));
+            Assert.DoesNotContain(EntityType.PartyHat2, App.State.Stats.DexDiscoveries);
             game.Run("dex.ClearDexDiscoveries");
             game.Run("dex.Discover WorkTrolley");
             Assert.Equal(new[] { EntityType.WorkTrolley }, App.State.Stats.DexDiscoveries);

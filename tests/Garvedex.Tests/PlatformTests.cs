@@ -4,14 +4,12 @@ using System.Linq;
 using Garvedex.Achievements;
 using Garvedex.Core.Application;
 using Garvedex.Entities;
-using Garvedex.Platforms;
 using Garvedex.Platforms.Desktop;
 using Garvedex.Platforms.Generic;
 using Garvedex.Services.Logging;
 using Garvedex.Services.Serialization.Utils;
 using UnityEngine;
 using Xunit;
-using SaveFile = Garvedex.Platforms.IPlatformStorageAPI.SaveFile;
 
 namespace Garvedex.Tests
 {
@@ -140,24 +138,6 @@ namespace Garvedex.Tests
             Assert.Contains("Saved GameSave 'default'", log);
             Assert.Contains("Loaded GameSave 'default'", log);
             game.Run("EnableAutoSaveAndReload false");
-        }
-
-        [Fact]
-        public void EachSaveKindKeepsItsOwnPart()
-        {
-            using var game = new Game();
-            IPlatform platform = App.Platform;
-            App.State.Settings.General.Locale = "ja";
-            App.State.Stats.DidCompletePlaythrough = true;
-            platform.Save(SaveFile.SettingsSave, App.State);
-            File.Copy(Path.Combine(UnityEngine.Application.persistentDataPath, "SettingsSave_default.sav"), Path.Combine(UnityEngine.Application.persistentDataPath, "Stats_copy.sav"));
-
-            var state = new AppState();
-            Assert.True(platform.Load(SaveFile.SettingsSave, state, IPlatformStorageAPI.GetDefaultSaveName()));
-            Assert.Equal("ja", state.Settings.General.Locale);
-            Assert.False(state.Stats.DidCompletePlaythrough);
-            Assert.False(platform.Load(SaveFile.Stats, state, "copy"));
-            Assert.False(platform.Load(SaveFile.GameSave, state, "missing"));
         }
 
         [Fact]

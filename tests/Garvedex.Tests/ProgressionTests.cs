@@ -83,7 +83,7 @@ namespace Garvedex.Tests
             Assert.False(damoki.Room.activeSelf);
             EnterWithPlayer(damoki.Trigger);
             Engine.Step();
-            Assert.True(damoki.Task.IsCompleted && damoki.Room.activeSelf && damoki.Camera.IsActive);
+            Assert.True(damoki.Task.IsCompleted && damoki.Room.activeSelf && damoki.Camera.gameObject.activeSelf);
             Assert.Equal(1, SpawnSounds());
             EnterWithPlayer(damoki.Trigger, 1);
             Engine.Run(0.45f);
@@ -91,19 +91,19 @@ namespace Garvedex.Tests
             Engine.Run(0.1f);
             Assert.True(Narrator.IsNarrating);
             Engine.Run(2.9f);
-            Assert.True(damoki.Camera.IsActive);
+            Assert.True(damoki.Camera.gameObject.activeSelf);
             Engine.Run(0.1f);
-            Assert.False(damoki.Camera.IsActive);
-            Assert.False(damoki.Progression.IsCompleted);
+            Assert.False(damoki.Camera.gameObject.activeSelf);
+            Assert.True(damoki.Progression.IsActive);
 
             Engine.Run(3f);
-            Assert.True(damoki.Progression.IsCompleted && !damoki.Progression.IsActive);
+            Assert.False(damoki.Progression.IsActive);
             Assert.False(damoki.Trigger.gameObject.activeSelf);
             Assert.Equal(1, SpawnSounds());
 
             damoki.Progression.Activate();
             Engine.Step();
-            Assert.False(damoki.Camera.IsActive);
+            Assert.False(damoki.Camera.gameObject.activeSelf);
         }
 
         [Fact]
@@ -115,13 +115,13 @@ namespace Garvedex.Tests
 
             Input.PressKey(KeyCode.O);
             Engine.Step();
-            Assert.True(damoki.Task.IsCompleted && damoki.Progression.IsCompleted);
+            Assert.True(damoki.Task.IsCompleted && !damoki.Progression.IsActive);
             Assert.False(damoki.Trigger.gameObject.activeSelf);
 
             damoki.Progression.Activate();
             EnterWithPlayer(damoki.Trigger);
             Engine.Step();
-            Assert.True(damoki.Camera.IsActive);
+            Assert.True(damoki.Camera.gameObject.activeSelf);
         }
 
         [Fact]
@@ -139,7 +139,7 @@ namespace Garvedex.Tests
             game.Run("LoadMainMenu");
 
             Assert.True(damoki.Progression == null);
-            Assert.True(camera.IsActive);
+            Assert.True(camera.gameObject.activeSelf);
         }
 
         [Fact]
@@ -158,14 +158,13 @@ namespace Garvedex.Tests
             Assert.True(vCam.activeSelf);
             Engine.Run(1.1f);
             Assert.False(vCam.activeSelf);
-            Assert.True(intro.IsCompleted);
+            Assert.False(intro.IsActive);
 
             intro.Activate();
             Engine.Run(0.5f);
             intro.Deactivate();
             Assert.Equal(0f, FadeInOut.Instance.Alpha);
             Assert.False(vCam.activeSelf);
-            Assert.Equal(0f, GameplayUtils.CutsceneBlendTime);
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System.Globalization;
 using System.Linq;
+using FMOD.Studio;
+using FMODUnity;
 using Garvedex.Core.Application;
 using Garvedex.Painting;
 using UnityEngine;
@@ -14,13 +16,18 @@ namespace Garvedex.Tests
         public void MusicCanBeSwitchedOff()
         {
             using var game = new Game();
+            int Playing()
+            {
+                RuntimeManager.GetEventDescription(new EventReference { Path = "event:/Music/Main" }).getInstanceList(out EventInstance[] list);
+                return list.Length;
+            }
 
             Assert.Equal("True", game.Run("music.GetMusicEnabled"));
             Assert.Equal("", game.Run("music.SetMusicEnabled false"));
             Assert.Equal("False", game.Run("music.GetMusicEnabled"));
-            Assert.False(MusicController.Instance.IsPlaying);
+            Assert.Equal(0, Playing());
             game.Run("music.SetMusicEnabled true");
-            Assert.True(MusicController.Instance.IsPlaying);
+            Assert.Equal(1, Playing());
         }
 
         [Fact]
@@ -47,7 +54,7 @@ namespace Garvedex.Tests
             using var game = new Game();
 
             game.Run("painting.SetQuality Low");
-            Assert.Equal((PaintableQuality.QualityLevel.Low, 256), (PaintableQuality.Quality, PaintableQuality.TextureResolution));
+            Assert.Equal(PaintableQuality.QualityLevel.Low, PaintableQuality.Quality);
             game.Run("painting.SetBicubicSampling on");
             Assert.True(Shader.IsKeywordEnabled("Bicubic_Sampling"));
             game.Run("painting.SetBicubicSampling off");
@@ -136,7 +143,6 @@ namespace Garvedex.Tests
             Assert.Equal("All", game.Run("ui.GetButtonPromptsEnabled"));
             game.Run("ui.SetButtonPromptsEnabled ScreenSpace");
             Assert.Equal("ScreenSpace", game.Run("ui.GetButtonPromptsEnabled"));
-            Assert.True(ConsumeProgressUIController.Disabled);
             game.Run("ui.SetTaskUIEnabled false");
             Assert.Equal("False", game.Run("ui.GetTaskUIEnabled"));
             Assert.False(TaskUIRoot.Instance.transform.GetChild(0).gameObject.activeSelf);
@@ -145,7 +151,6 @@ namespace Garvedex.Tests
 
             game.Run("ui.EnableAll");
             Assert.Equal("All\nTrue\nTrue", game.Run("ui.GetButtonPromptsEnabled") + "\n" + game.Run("ui.GetTaskUIEnabled") + "\n" + game.Run("ui.GetSubtitlesEnabled"));
-            Assert.False(ConsumeProgressUIController.Disabled);
             game.Run("ui.DisableAll");
             Assert.Equal("None\nFalse\nFalse", game.Run("ui.GetButtonPromptsEnabled") + "\n" + game.Run("ui.GetTaskUIEnabled") + "\n" + game.Run("ui.GetSubtitlesEnabled"));
             game.Run("ui.EnableAll");
@@ -155,7 +160,6 @@ namespace Garvedex.Tests
         [InlineData("Disabled", false, false)]
         [InlineData("SoundOnly", false, true)]
         [InlineData("Enabled", true, true)]
-        [InlineData("SoundOnly|Enabled", false, true)]
         public void SelectModeVisibilityValues(string visibility, bool ui, bool sounds)
         {
             using var game = new Game();

@@ -6,7 +6,6 @@ using UnityEngine;
 
 namespace Garvedex.Core
 {
-    [CreateAssetMenu(menuName = "Garvedex/Data/LevelDatabase", fileName = "LevelDatabase")]
     public class LevelDatabase : ScriptableObject
     {
         public EditorEntry[] Levels = Array.Empty<EditorEntry>();

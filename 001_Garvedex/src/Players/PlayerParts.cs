@@ -68,12 +68,9 @@ namespace Garvedex
         public Renderer EyeBagsRenderer;
         public Renderer HairRenderer;
 
-        public int SkinToneIndex { get; private set; }
-
         public void SetSkinTone(int index)
         {
             SkinTone skinTone = SkinTones[index];
-            SkinToneIndex = index;
             SkinRenderer.sharedMaterial = skinTone.SkinMaterial;
             EyeBagsRenderer.sharedMaterial = skinTone.EyeBagsMaterial;
             HairRenderer.sharedMaterial = skinTone.HairMaterial;

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Garvedex
 {
-    [CreateAssetMenu(menuName = "Garvedex/Data/LiquidData", fileName = "LiquidData")]
     public class LiquidData : ScriptableObject
     {
     }

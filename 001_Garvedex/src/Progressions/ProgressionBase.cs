@@ -10,7 +10,6 @@ namespace Garvedex
     public abstract class ProgressionBase : MonoBehaviour
     {
         public bool IsActive { get; private set; }
-        public bool IsCompleted { get; private set; }
 
         public virtual List<GameObject> GetObjectsWhichWillBeActivated()
         {
@@ -23,7 +22,6 @@ namespace Garvedex
                 return;
 
             IsActive = true;
-            IsCompleted = false;
             OnActivate();
         }
 
@@ -50,7 +48,6 @@ namespace Garvedex
             if (!IsActive)
                 return;
 
-            IsCompleted = true;
             Deactivate();
         }
 

@@ -21,8 +21,6 @@ namespace Garvedex.SaveLoad
                 _entries[type] = new DexEntry(type);
         }
 
-        public bool IsDiscovered(EntityType entityType) => Discoveries.Contains(entityType);
-
         public void ClearDiscoveries()
         {
             Discoveries.Clear();

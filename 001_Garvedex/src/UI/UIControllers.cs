@@ -26,11 +26,8 @@ namespace Garvedex
     /// </summary>
     public class ConsumeProgressUIController : MonoBehaviour
     {
-        public static bool Disabled { get; private set; }
-
         public static void SetDisabled(bool disabled)
         {
-            Disabled = disabled;
             foreach (ConsumeProgressUI ui in FindObjectsOfType<ConsumeProgressUI>(true))
                 ui.gameObject.SetActive(!disabled);
         }
@@ -81,11 +78,6 @@ namespace Garvedex.Painting
         }
 
         public static QualityLevel Quality { get; private set; } = QualityLevel.High;
-
-        /// <summary>
-        /// Side of a paint texture at the current quality: 256, 512 or 1024 pixels.
-        /// </summary>
-        public static int TextureResolution => 256 << (int)Quality;
 
         public static void UpdateQualitySettings(QualityLevel quality)
         {

@@ -7,7 +7,6 @@ using System.Threading;
 using Cysharp.Threading.Tasks;
 using FMODUnity;
 using Garvedex.Achievements;
-using Garvedex.ButtonPrompts;
 using Garvedex.Core.Application.State;
 using Garvedex.Dex;
 using Garvedex.Entities;
@@ -254,10 +253,6 @@ namespace Garvedex.Core.Application
             dexUI.AddComponent<DexUI>();
             dexUI.SetActive(false);
 
-            var ui = new GameObject("UI");
-            ui.AddComponent<ButtonPromptUIController>();
-            ui.AddComponent<WorldSpacePromptController>();
-            ui.AddComponent<ConsumeProgressUIController>();
             var taskUI = new GameObject("TaskUIRoot");
             taskUI.AddComponent<TaskUIRoot>();
             CreateChild(taskUI, "TaskList");

@@ -16,7 +16,7 @@ namespace Garvedex.Services.Serialization
         }
 
         /// <summary>
-        /// An older version is handed to upgrade, when there is one; any other mismatch throws.
+        /// Any other magic or version throws.
         /// </summary>
         public static T Block<T>(BinaryReader reader, Magic magic, uint version, UpgradeData<T> upgrade, ReadData<T> read)
         {
@@ -27,9 +27,6 @@ namespace Garvedex.Services.Serialization
             uint foundVersion = reader.ReadUInt32();
             if (foundVersion == version)
                 return read(reader);
-
-            if (foundVersion < version && upgrade != null && upgrade(reader, out T upgraded, foundVersion))
-                return upgraded;
 
             throw new InvalidDataException($"Block '{magic}' has version {foundVersion}, expected {version}.");
         }
