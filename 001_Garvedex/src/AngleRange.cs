@@ -65,7 +65,9 @@ namespace Garvedex
             float angle = _normalised ? _movement.NormalisedAngle : _movement.Angle;
             bool inRange = angle >= _min && angle <= _max;
             if (inRange == _inRange)
+            {
                 return;
+            }
 
             _inRange = inRange;
             (inRange ? ThresholdReached : ThresholdLeft)?.Invoke(angle, _normalised);

@@ -75,12 +75,16 @@ namespace Garvedex
         private void FadeTo(float target, float duration)
         {
             if (duration < 0f)
+            {
                 duration = _defaultDuration;
+            }
 
             _target = target;
             _speed = duration > 0f ? 1f / duration : float.PositiveInfinity;
             if (duration == 0f)
+            {
                 Alpha = target;
+            }
         }
 
         private void Update()
@@ -109,7 +113,9 @@ namespace Garvedex
         {
             Player player = other.GetComponentInParent<Player>();
             if (player != null && !_players.Contains(player))
+            {
                 _players.Add(player);
+            }
         }
 
         private void OnTriggerExit(Collider other)

@@ -21,11 +21,15 @@ namespace Garvedex
         public static void Unblock()
         {
             if (s_blocks == 0)
+            {
                 return;
+            }
 
             s_blocks--;
             if (s_blocks == 0)
+            {
                 OnUnblocked?.Invoke();
+            }
         }
     }
 }

@@ -17,7 +17,9 @@ namespace Garvedex
         protected virtual void OnDestroy()
         {
             if (Instance == this)
+            {
                 Instance = null;
+            }
         }
     }
 }

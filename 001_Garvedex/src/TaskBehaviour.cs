@@ -29,7 +29,9 @@ namespace Garvedex
         public void Enable(bool silent = false)
         {
             if (Enabled)
+            {
                 return;
+            }
 
             Enabled = true;
             StartedTime = Time.time;
@@ -43,7 +45,9 @@ namespace Garvedex
         public void Complete(bool silent = false)
         {
             if (IsCompleted)
+            {
                 return;
+            }
 
             IsCompleted = true;
             CompletedTime = Time.time;
@@ -56,7 +60,9 @@ namespace Garvedex
         public void Skip()
         {
             if (IsCompleted)
+            {
                 return;
+            }
 
             OnSkipped?.Invoke();
             Complete(true);

@@ -34,14 +34,18 @@ namespace Garvedex
             Rigidbody rb = other.attachedRigidbody;
             var pair = new RbGoPair { Rb = rb, Go = rb != null ? rb.gameObject : null };
             if (rb != null && !_rigidbodiesInTrigger.Contains(pair))
+            {
                 _rigidbodiesInTrigger.Add(pair);
+            }
         }
 
         private void OnTriggerExit(Collider other)
         {
             Rigidbody rb = other.attachedRigidbody;
             if (rb != null && _rigidbodiesInTrigger.Remove(new RbGoPair { Rb = rb }))
+            {
                 OnRigidbodyExited?.Invoke(rb);
+            }
         }
     }
 

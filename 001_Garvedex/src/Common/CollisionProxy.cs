@@ -80,7 +80,9 @@ namespace Garvedex.Common
         protected override void ApplyHideFlags()
         {
             if (_proxy != null)
+            {
                 _proxy.hideFlags = HideProxyComponent ? HideFlags.HideInInspector : HideFlags.None;
+            }
         }
 
         public void Subscribe(Action<C> handler, PhysicsProxy owner, bool addAtRuntime, out bool addedComponent)
@@ -107,7 +109,9 @@ namespace Garvedex.Common
         public void UnSubscribe(Action<C> handler)
         {
             if (_proxy != null)
+            {
                 _proxy.Event -= handler;
+            }
         }
     }
 }

@@ -27,21 +27,27 @@ namespace Garvedex
         {
             NarratorTextToSpeech tts = Instance.StopAndShow(text).NarratorTextToSpeech;
             if (tts.isActiveAndEnabled)
+            {
                 tts.Speak(text);
+            }
         }
 
         public static void NarrateGuid(string narrationGuid)
         {
             NarratorFmod fmod = Instance.StopAndShow(narrationGuid).NarratorFmod;
             if (fmod.isActiveAndEnabled)
+            {
                 fmod.Play(narrationGuid);
+            }
         }
 
         public static void StopNarrationGuid(string narrationGuid)
         {
             NarratorFmod fmod = Instance.NarratorFmod;
             if (fmod.CurrentGuid == narrationGuid)
+            {
                 fmod.Stop();
+            }
         }
 
         public static IEnumerator WaitNarrationStop()
@@ -52,7 +58,9 @@ namespace Garvedex
         private Narrator StopAndShow(string narration)
         {
             foreach (INarrator narrator in Narrators)
+            {
                 narrator.Stop();
+            }
             Subtitles.Show(narration);
             return this;
         }
@@ -89,7 +97,9 @@ namespace Garvedex
         private void Update()
         {
             if (!IsNarrating || IsPaused)
+            {
                 return;
+            }
 
             CurrentNarrationTime = Mathf.Min(CurrentNarrationLength, CurrentNarrationTime + Time.deltaTime);
             if (CurrentNarrationTime >= CurrentNarrationLength)
@@ -108,7 +118,9 @@ namespace Garvedex
         public void Stop()
         {
             if (!IsNarrating)
+            {
                 return;
+            }
 
             IsNarrating = false;
             OnNarrationAborted?.Invoke();
@@ -174,7 +186,9 @@ namespace Garvedex
         public void Stop()
         {
             if (!IsNarrating)
+            {
                 return;
+            }
 
             _instance.stop(STOP_MODE.IMMEDIATE);
             CurrentGuid = null;

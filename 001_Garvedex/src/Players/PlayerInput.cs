@@ -62,7 +62,9 @@ namespace Garvedex
         public void AddRewiredPlayer(Player systemPlayer)
         {
             if (systemPlayer != null)
+            {
                 _rewiredPlayers.Add(ReInput.players.GetPlayer(systemPlayer.Index));
+            }
         }
 
         public void Update()
@@ -74,11 +76,15 @@ namespace Garvedex
         {
             bool held = Value;
             if (held == _held)
+            {
                 return;
+            }
 
             _held = held;
             if (!silent)
+            {
                 (held ? OnDown : OnUp)?.Invoke();
+            }
         }
 
         public void Reset()
@@ -91,7 +97,9 @@ namespace Garvedex
             bool wasHeld = _held;
             _held = false;
             if (wasHeld && invokeReleaseEvent)
+            {
                 OnUp?.Invoke();
+            }
         }
     }
 }

@@ -45,7 +45,9 @@ namespace Garvedex
         public void PutOnWearable(WearableType wearable, GameObject source, WearableSpot spot, bool dropCurrentlyWorn)
         {
             if (spot == WearableSpot.None)
+            {
                 spot = GetSpot(wearable);
+            }
 
             WearableType current = GetWorn(spot);
             if (dropCurrentlyWorn && current != WearableType.None && Enum.TryParse(current.ToString(), out EntityType dropped))
@@ -57,7 +59,9 @@ namespace Garvedex
             _worn[spot] = wearable;
 
             if (source != null)
+            {
                 Destroy(source);
+            }
         }
     }
 

@@ -25,7 +25,9 @@ namespace Garvedex
             {
                 float amount = 0f;
                 foreach (LiquidPortion portion in _portions)
+                {
                     amount += portion.Amount;
+                }
                 return amount;
             }
         }
@@ -36,11 +38,15 @@ namespace Garvedex
         {
             float total = Amount;
             if (total <= 0f)
+            {
                 return;
+            }
 
             float keep = Mathf.Max(0f, total - amount) / total;
             for (int i = 0; i < _portions.Count; i++)
+            {
                 _portions[i] = new LiquidPortion { Liquid = _portions[i].Liquid, Amount = _portions[i].Amount * keep };
+            }
         }
     }
 }

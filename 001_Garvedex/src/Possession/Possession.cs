@@ -44,12 +44,18 @@ namespace Garvedex
         public void Possess(Controllable controllable)
         {
             if (Controllable == controllable)
+            {
                 return;
+            }
 
             if (Controllable != null)
+            {
                 Leave();
+            }
             if (controllable.IsPossessed)
+            {
                 controllable.Possessor.Leave();
+            }
 
             Controllable = controllable;
             controllable.SetPossessor(this);
@@ -60,7 +66,9 @@ namespace Garvedex
         {
             Controllable left = Controllable;
             if (left == null)
+            {
                 return;
+            }
 
             EventQueue.Enqueue(new PossessorLeaveControllableEvent { Possessor = this, Controllable = left });
             EventQueue.Enqueue(new PossessorUnpossessEvent { Possessor = this, Controllable = left });
@@ -86,7 +94,9 @@ namespace Garvedex
         protected virtual void Reset()
         {
             if (_controllable == null)
+            {
                 _controllable = GetComponentInParent<Controllable>();
+            }
         }
 
         protected virtual void OnEnable()
@@ -94,7 +104,9 @@ namespace Garvedex
             _controllable.OnPossessed += OnPossessed;
             _controllable.OnUnpossessed += OnUnpossess;
             if (_controllable.IsPossessed)
+            {
                 OnPossessed();
+            }
         }
 
         protected virtual void OnDisable()
@@ -102,7 +114,9 @@ namespace Garvedex
             _controllable.OnPossessed -= OnPossessed;
             _controllable.OnUnpossessed -= OnUnpossess;
             if (_controllable.IsPossessed)
+            {
                 OnUnpossess();
+            }
         }
 
         protected virtual void OnPossessed()
@@ -130,7 +144,9 @@ namespace Garvedex
         private void Update()
         {
             if (!_controllable.IsPossessed)
+            {
                 return;
+            }
 
             Vector2 input = Input.Movement;
             Vector3 velocity = new Vector3(input.x, 0f, input.y) * (_speed * GameplayUtils.MoveSpeedMultiplier);

@@ -19,7 +19,9 @@ namespace Garvedex
         public void Activate()
         {
             if (IsActive)
+            {
                 return;
+            }
 
             IsActive = true;
             OnActivate();
@@ -28,7 +30,9 @@ namespace Garvedex
         public void Deactivate()
         {
             if (!IsActive)
+            {
                 return;
+            }
 
             IsActive = false;
             OnDeactivate();
@@ -37,7 +41,9 @@ namespace Garvedex
         public void Skip()
         {
             if (!IsActive)
+            {
                 return;
+            }
 
             OnSkip();
             Complete();
@@ -46,7 +52,9 @@ namespace Garvedex
         public void Complete()
         {
             if (!IsActive)
+            {
                 return;
+            }
 
             Deactivate();
         }
@@ -54,7 +62,9 @@ namespace Garvedex
         private void Update()
         {
             if (IsActive)
+            {
                 OnUpdate();
+            }
         }
 
         private void OnDisable()

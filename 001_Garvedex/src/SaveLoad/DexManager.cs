@@ -18,7 +18,9 @@ namespace Garvedex.SaveLoad
         {
             base.Awake();
             foreach (EntityType type in App.ContentDatabase.EntityPrefabDatabase.GetAllEntityTypes())
+            {
                 _entries[type] = new DexEntry(type);
+            }
         }
 
         public void ClearDiscoveries()
@@ -34,7 +36,9 @@ namespace Garvedex.SaveLoad
         public void DiscoverEntityType(EntityType entityType)
         {
             if (_entries.ContainsKey(entityType))
+            {
                 Discoveries.Add(entityType);
+            }
         }
 
         public void ClearDiscovery(EntityType entityType)

@@ -29,7 +29,9 @@ namespace Garvedex
         public static void SetDisabled(bool disabled)
         {
             foreach (ConsumeProgressUI ui in FindObjectsOfType<ConsumeProgressUI>(true))
+            {
                 ui.gameObject.SetActive(!disabled);
+            }
         }
     }
 
@@ -47,7 +49,9 @@ namespace Garvedex
             {
                 _disabled = value;
                 foreach (Transform child in transform)
+                {
                     child.gameObject.SetActive(!value);
+                }
             }
         }
     }
@@ -87,9 +91,13 @@ namespace Garvedex.Painting
         public static void SetBicubicSampling(bool enabled)
         {
             if (enabled)
+            {
                 Shader.EnableKeyword(BicubicSamplingKeyword);
+            }
             else
+            {
                 Shader.DisableKeyword(BicubicSamplingKeyword);
+            }
         }
     }
 }

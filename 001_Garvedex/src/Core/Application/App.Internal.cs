@@ -49,7 +49,9 @@ namespace Garvedex.Core.Application
             {
                 LevelDatabase.EditorEntry level = ContentDatabase.LevelDatabase.GetLevel(levelId);
                 if (!level.IsValid)
+                {
                     throw new ArgumentException($"There is no level with the ID {levelId}.");
+                }
 
                 SaveBlocker.Block();
                 try
@@ -66,7 +68,9 @@ namespace Garvedex.Core.Application
                     };
                     Players.SetPlayerCount(playerCount);
                     if (restoreLevelSave && State.Game.LevelID == levelId)
+                    {
                         RestoreEntities(State.Game);
+                    }
                 }
                 finally
                 {
@@ -74,7 +78,9 @@ namespace Garvedex.Core.Application
                 }
 
                 if (fadeIn)
+                {
                     FadeInOut.Instance.FadeIn(-1f);
+                }
             }
 
             /// <summary>
@@ -84,10 +90,14 @@ namespace Garvedex.Core.Application
             public static async UniTask UnloadCurrentlyLoadedLevelScene(CancellationToken ct, float fadeOutDuration, bool saveBeforeUnload)
             {
                 if (!State.IsInLevel)
+                {
                     return;
+                }
 
                 if (saveBeforeUnload)
+                {
                     SaveGame();
+                }
 
                 if (fadeOutDuration != 0f)
                 {
@@ -122,11 +132,15 @@ namespace Garvedex.Core.Application
             public static async UniTask DebugLoadGameAsync(string saveName, bool keepLevel)
             {
                 if (!Platform.Load(IPlatformStorageAPI.SaveFile.GameSave, State, saveName))
+                {
                     throw new FileNotFoundException($"There is no readable game save '{saveName}'.");
+                }
 
                 GameState game = State.Game;
                 if (game.LevelID.IsEmpty)
+                {
                     return;
+                }
 
                 if (keepLevel && State.LoadedLevelInfo.LevelID == game.LevelID)
                 {
@@ -136,7 +150,9 @@ namespace Garvedex.Core.Application
 
                 int playerCount = State.IsInLevel ? State.LoadedLevelInfo.LevelController.PlayerCount : Players.Count;
                 if (State.InMainMenu)
+                {
                     await UnloadMainMenuScene(GlobalCt);
+                }
                 await UnloadCurrentlyLoadedLevelScene(GlobalCt, 0f, false);
                 await LoadLevelSceneByLevelID(game.LevelID, playerCount, GlobalCt, true, true);
             }
@@ -187,7 +203,9 @@ namespace Garvedex.Core.Application
             {
                 Count = count;
                 if (!State.IsInLevel)
+                {
                     return;
+                }
 
                 s_players.RemoveAll(p => p == null);
                 while (s_players.Count > count)
@@ -196,7 +214,9 @@ namespace Garvedex.Core.Application
                     s_players.RemoveAt(s_players.Count - 1);
                 }
                 while (s_players.Count < count)
+                {
                     s_players.Add(CreatePlayer(s_players.Count));
+                }
 
                 State.LoadedLevelInfo.LevelController.PlayerCount = count;
                 Graphics.Apply();
@@ -260,7 +280,9 @@ namespace Garvedex.Core.Application
             {
                 string[] available = AvailableLocales;
                 if (!available.Contains(languageCode))
+                {
                     languageCode = Platform.TryGetDefaultLanguageCode(out string defaultCode) && available.Contains(defaultCode) ? defaultCode : available[0];
+                }
 
                 State.Settings.General.Locale = languageCode;
             }

@@ -69,7 +69,9 @@ namespace Garvedex.Core.Application
             Internal.LoadMainMenuScene(GlobalCt).Forget();
 
             if (AppConfig.RemoteCommandSupport)
+            {
                 ReceiveRemoteCommands().Forget();
+            }
         }
 
         private static void Quit()
@@ -111,7 +113,9 @@ namespace Garvedex.Core.Application
         private static EntityObject[] LevelEntities()
         {
             if (!State.IsInLevel)
+            {
                 return Array.Empty<EntityObject>();
+            }
 
             Scene level = State.LoadedLevelInfo.SceneInstance.Scene;
             return UnityEngine.Object.FindObjectsOfType<EntityObject>(true)
@@ -138,7 +142,9 @@ namespace Garvedex.Core.Application
         private static async UniTask RestartCurrentLevelAsync()
         {
             if (!State.IsInLevel)
+            {
                 return;
+            }
 
             LoadedLevelInfo level = State.LoadedLevelInfo;
             int playerCount = level.LevelController.PlayerCount;
@@ -152,7 +158,9 @@ namespace Garvedex.Core.Application
         public static EntityObject SpawnEntityObjectInLoadedLevel(EntityType type, Vector3 position, Quaternion rotation, GUID id = default, Transform parent = null)
         {
             if (!State.IsInLevel)
+            {
                 throw new InvalidOperationException("No level is loaded.");
+            }
 
             EntityPrefabReference reference = ContentDatabase.EntityPrefabDatabase[type].Reference
                 ?? throw new ArgumentException($"There is no prefab for entity type {type}.");
@@ -164,7 +172,9 @@ namespace Garvedex.Core.Application
 
             var entity = instance.GetComponent<EntityObject>();
             if (!id.IsEmpty)
+            {
                 entity.ID = id;
+            }
             entity.LevelID = State.LoadedLevelInfo.LevelID;
             instance.SetActive(true);
             return entity;
@@ -357,14 +367,20 @@ namespace Garvedex.Core.Application
 
                 AutoSaveConfig autoSave = AppConfig.Storage.AutoSave;
                 if (!State.IsInLevel)
+                {
                     _nextAutoSave = Time.time + autoSave.Interval;
+                }
                 if (SaveBlocker.Active || autoSave.Interval <= 0f || Time.time < _nextAutoSave)
+                {
                     return;
+                }
 
                 _nextAutoSave = Time.time + autoSave.Interval;
                 SaveGame();
                 if (SavingDebugManager.AutoSaveAndReload)
+                {
                     Internal.DebugLoadGameAsync(null, true).Forget();
+                }
             }
         }
     }

@@ -66,20 +66,30 @@ namespace Garvedex.Platforms.Desktop
         public void Log(LogLevel level, string scope, string message, LogFormatFlags format = LogFormatFlags.Default)
         {
             if (level < Config.MinLogLevel)
+            {
                 return;
+            }
 
             string line = "";
             if (!format.HasFlag(LogFormatFlags.NoTimestamp))
+            {
                 line += $"[{DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture)}] ";
+            }
             if (!format.HasFlag(LogFormatFlags.NoLogLevel))
+            {
                 line += $"[{level}] ";
+            }
             if (!format.HasFlag(LogFormatFlags.NoScope) && !string.IsNullOrEmpty(scope))
+            {
                 line += $"[{scope}] ";
+            }
             line += message;
 
             _logFile?.Write(format.HasFlag(LogFormatFlags.NoNewline) ? line : line + Environment.NewLine);
             if (Config.DuplicateLogsToUnityConsole)
+            {
                 Debug.Log(line);
+            }
         }
 
         // ------------------------
@@ -148,7 +158,9 @@ namespace Garvedex.Platforms.Desktop
         private UniTask<bool> ChangeAchievement(Achievement achievement, Action<HashSet<AchievementType>> change)
         {
             if (achievement == null || !App.ContentDatabase.AchievementDatabase.Achievements.Contains(achievement))
+            {
                 return UniTask.FromResult(false);
+            }
 
             change(App.State.Stats.UnlockedAchievements);
             App.SaveStats();
@@ -173,7 +185,9 @@ namespace Garvedex.Platforms.Desktop
         public static void DeleteAllSaveData()
         {
             foreach (string path in Directory.GetFiles(Application.persistentDataPath, "*" + SaveExtension))
+            {
                 File.Delete(path);
+            }
         }
 
         public void Serialize(IPlatformStorageAPI.SaveFile file, MemoryBinaryWriter writer, AppState data)
@@ -219,7 +233,9 @@ namespace Garvedex.Platforms.Desktop
         {
             byte[] bytes = Storage.DisableSaveSystem ? null : Read(file, saveName);
             if (bytes == null)
+            {
                 return false;
+            }
 
             try
             {
@@ -239,7 +255,9 @@ namespace Garvedex.Platforms.Desktop
             if (Storage.DisableSaveSystem
                 || (file == IPlatformStorageAPI.SaveFile.SettingsSave && Storage.DontSaveSettings)
                 || (file == IPlatformStorageAPI.SaveFile.GameSave && Storage.DontSaveGame))
+            {
                 return;
+            }
 
             using var writer = new MemoryBinaryWriter();
             Serialize(file, writer, data);
@@ -300,7 +318,9 @@ namespace Garvedex.Platforms.Desktop
         {
             writer.Write(values.Count);
             foreach (uint value in values)
+            {
                 writer.Write(value);
+            }
         }
 
         private static List<uint> ReadValues(BinaryReader reader)
@@ -308,7 +328,9 @@ namespace Garvedex.Platforms.Desktop
             int count = reader.ReadInt32();
             var values = new List<uint>(count);
             for (int i = 0; i < count; i++)
+            {
                 values.Add(reader.ReadUInt32());
+            }
             return values;
         }
 

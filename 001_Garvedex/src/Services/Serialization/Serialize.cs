@@ -22,11 +22,15 @@ namespace Garvedex.Services.Serialization
         {
             var foundMagic = new Magic(reader.ReadUInt64());
             if (!foundMagic.Equals(magic))
+            {
                 throw new InvalidDataException($"Expected block '{magic}', found '{foundMagic}'.");
+            }
 
             uint foundVersion = reader.ReadUInt32();
             if (foundVersion == version)
+            {
                 return read(reader);
+            }
 
             throw new InvalidDataException($"Block '{magic}' has version {foundVersion}, expected {version}.");
         }

@@ -18,7 +18,9 @@ namespace Garvedex.Services.Serialization.Types
         public static Magic From8CharString(string text)
         {
             if (text == null || text.Length != 8)
+            {
                 throw new ArgumentException("Magic must be exactly 8 characters", nameof(text));
+            }
 
             return new Magic(BitConverter.ToUInt64(Encoding.ASCII.GetBytes(text)));
         }
