@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using FMOD.Studio;
+using FMODUnity;
 using QFSW.QC;
 using UnityEngine;
 
@@ -55,6 +57,15 @@ namespace Garvedex.Tests
                 }
             }
             throw new MissingFieldException(target.GetType().Name, field);
+        }
+
+        /// <summary>
+        /// The live instances of the FMOD event at the path.
+        /// </summary>
+        public static EventInstance[] Instances(string path)
+        {
+            RuntimeManager.GetEventDescription(new EventReference { Path = path }).getInstanceList(out EventInstance[] list);
+            return list;
         }
 
         public void Dispose()

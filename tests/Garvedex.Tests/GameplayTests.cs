@@ -41,12 +41,6 @@ namespace Garvedex.Tests
             return sound;
         }
 
-        private static EventInstance[] Instances(string path)
-        {
-            RuntimeManager.GetEventDescription(new EventReference { Path = path }).getInstanceList(out EventInstance[] list);
-            return list;
-        }
-
         private static PLAYBACK_STATE State(EventInstance instance)
         {
             instance.getPlaybackState(out PLAYBACK_STATE state);
@@ -181,12 +175,12 @@ namespace Garvedex.Tests
             Assert.False(laundry.Animator.GetBool("Closed"));
             laundry.Machine.ToggleDoor();
             Assert.True(laundry.Animator.GetBool("Closed") && laundry.Light.activeSelf);
-            Assert.Equal(PLAYBACK_STATE.STARTING, State(Instances("event:/Washing").Single()));
+            Assert.Equal(PLAYBACK_STATE.STARTING, State(Game.Instances("event:/Washing").Single()));
             Engine.Step();
             Assert.NotEqual(0f, laundry.Machine.DrumCenterTransform.localRotation.eulerAngles.z);
             Engine.Run(1.1f);
             Assert.False(laundry.Light.activeSelf);
-            Assert.Single(Instances("event:/Ping"));
+            Assert.Single(Game.Instances("event:/Ping"));
 
             laundry.Machine.ToggleDoor();
             Assert.Equal(1, ejects);
@@ -240,17 +234,17 @@ namespace Garvedex.Tests
             door.SetActive(true);
 
             Press(player, true);
-            Assert.Empty(Instances("event:/Open"));
+            Assert.Empty(Game.Instances("event:/Open"));
             player.GetComponent<Possessor>().Possess(controllable);
             Press(player, false);
             Press(player, true);
-            Assert.Single(Instances("event:/Open"));
+            Assert.Single(Game.Instances("event:/Open"));
             second.Possess(controllable);
             second.Leave();
             player.GetComponent<Possessor>().Leave();
             Press(player, false);
             Press(player, true);
-            Assert.Empty(Instances("event:/Close"));
+            Assert.Empty(Game.Instances("event:/Close"));
         }
 
         [Fact]
@@ -277,7 +271,7 @@ namespace Garvedex.Tests
             Assert.False(wateringCan.IsWatering);
             Engine.Run(0.2f);
             Assert.True(wateringCan.IsWatering && jet.isPlaying);
-            Assert.NotEqual(PLAYBACK_STATE.STOPPED, State(Instances("event:/Watering").Single()));
+            Assert.NotEqual(PLAYBACK_STATE.STOPPED, State(Game.Instances("event:/Watering").Single()));
             Engine.Run(0.3f);
             Assert.InRange(container.FillFraction, 0.7f, 0.99f);
             Assert.Equal(Mathf.Lerp(1.25f, 0.6f, container.FillFraction), movement._speed, 4);
@@ -287,7 +281,7 @@ namespace Garvedex.Tests
             Press(player, false);
             Engine.Run(1f);
             Assert.False(wateringCan.IsWatering || jet.isPlaying);
-            Assert.Equal(PLAYBACK_STATE.STOPPED, State(Instances("event:/Watering").Single()));
+            Assert.Equal(PLAYBACK_STATE.STOPPED, State(Game.Instances("event:/Watering").Single()));
         }
 
         [Fact]
@@ -365,7 +359,7 @@ namespace Garvedex.Tests
             var sound = With(Build("Sound", body.transform).AddComponent<FlyingSound>(), ("_sound", Sound("event:/Flying")), ("_speedParameter", "Speed"));
             body.SetActive(true);
             sound.SendMessage("Reset");
-            EventInstance instance = Instances("event:/Flying").Single();
+            EventInstance instance = Game.Instances("event:/Flying").Single();
             RuntimeManager.GetEventDescription(new EventReference { Path = "event:/Flying" }).getParameterDescriptionByName("Speed", out PARAMETER_DESCRIPTION speed);
             float Speed()
             {

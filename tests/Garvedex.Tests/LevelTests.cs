@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using FMOD.Studio;
-using FMODUnity;
 using Garvedex.Core.Application;
 using Garvedex.Dex;
 using Garvedex.Entities;
@@ -74,8 +72,7 @@ namespace Garvedex.Tests
             Assert.Equal("PartyHat2(Clone) (EntityObject)", game.Run("Spawn PartyHat2"));
             Assert.Equal("{ x: 0.000000, y: 0.500000, z: 0.750000 }", game.Run("transform.GetPosition PartyHat2(Clone)"));
             Assert.True(SpawnEffectManager.Instance.GetComponentInChildren<ParticleSystem>().isPlaying);
-            RuntimeManager.GetEventDescription(new EventReference { Path = "event:/SFX/SpawnEffect" }).getInstanceList(out EventInstance[] sounds);
-            Assert.Single(sounds);
+            Assert.Single(Game.Instances("event:/SFX/SpawnEffect"));
         }
 
         [Fact]

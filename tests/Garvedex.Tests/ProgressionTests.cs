@@ -1,6 +1,4 @@
 using System.Linq;
-using FMOD.Studio;
-using FMODUnity;
 using Garvedex.Core.Application;
 using Garvedex.Progressions.Childhood;
 using Garvedex.Progressions.GarvedexParable;
@@ -39,11 +37,7 @@ namespace Garvedex.Tests
             return collider;
         }
 
-        private static int SpawnSounds()
-        {
-            RuntimeManager.GetEventDescription(new EventReference { Path = "event:/SFX/SpawnEffect" }).getInstanceList(out EventInstance[] list);
-            return list.Length;
-        }
+        private static int SpawnSounds() => Game.Instances("event:/SFX/SpawnEffect").Length;
 
         private sealed class Damoki
         {
@@ -183,8 +177,7 @@ namespace Garvedex.Tests
 
             EnterWithPlayer(trigger);
             Engine.Run(0.5f);
-            RuntimeManager.GetEventDescription(new EventReference { Path = "event:/Narration/TwoDoors" }).getInstanceList(out EventInstance[] narrations);
-            Assert.Single(narrations);
+            Assert.Single(Game.Instances("event:/Narration/TwoDoors"));
             Assert.True(Narrator.IsNarrating);
 
             left.transform.localRotation = Quaternion.Euler(0, 19, 0);

@@ -1,7 +1,5 @@
 using System.Globalization;
 using System.Linq;
-using FMOD.Studio;
-using FMODUnity;
 using Garvedex.Core.Application;
 using Garvedex.Painting;
 using UnityEngine;
@@ -16,18 +14,13 @@ namespace Garvedex.Tests
         public void MusicCanBeSwitchedOff()
         {
             using var game = new Game();
-            int Playing()
-            {
-                RuntimeManager.GetEventDescription(new EventReference { Path = "event:/Music/Main" }).getInstanceList(out EventInstance[] list);
-                return list.Length;
-            }
 
             Assert.Equal("True", game.Run("music.GetMusicEnabled"));
             Assert.Equal("", game.Run("music.SetMusicEnabled false"));
             Assert.Equal("False", game.Run("music.GetMusicEnabled"));
-            Assert.Equal(0, Playing());
+            Assert.Empty(Game.Instances("event:/Music/Main"));
             game.Run("music.SetMusicEnabled true");
-            Assert.Equal(1, Playing());
+            Assert.Single(Game.Instances("event:/Music/Main"));
         }
 
         [Fact]
