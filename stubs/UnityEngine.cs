@@ -1156,6 +1156,17 @@ namespace UnityEngine
         }
     }
 
+    public enum RuntimePlatform
+    {
+        OSXEditor,
+        OSXPlayer,
+        WindowsPlayer,
+        LinuxPlayer,
+        LinuxEditor,
+        Switch,
+        PS5
+    }
+
     public static class Application
     {
         public static string version = "1.0";
@@ -1163,6 +1174,12 @@ namespace UnityEngine
         public static string productName = "Garvedex";
         public static event Action<string, string, LogType> logMessageReceived;
         public static event Action quitting;
+
+        /// <summary>
+        /// The player that this machine's system would run.
+        /// </summary>
+        public static RuntimePlatform platform => OperatingSystem.IsLinux() ? RuntimePlatform.LinuxPlayer
+            : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.WindowsPlayer;
 
         /// <summary>
         /// As on Linux: $XDG_CONFIG_HOME (else ~/.config)/unity3d/company/product.

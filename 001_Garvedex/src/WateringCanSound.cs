@@ -38,6 +38,7 @@ namespace Garvedex
         {
             _wateringCan.OnWaterStarted -= OnWaterStarted;
             _wateringCan.OnWaterStopped -= OnWaterStopped;
+            OnWaterStopped();
         }
 
         private void OnWaterStarted()

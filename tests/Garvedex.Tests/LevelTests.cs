@@ -171,6 +171,9 @@ namespace Garvedex.Tests
             database.Prefabs = database.Prefabs.Take(2).Append(entry).ToArray();
             database.RebuildEntityTypeToIndexMap();
             Assert.Equal(3, database.GetAllEntityTypes().Length);
+            var loaded = ScriptableObject.CreateInstance<EntityPrefabDatabase>();
+            loaded.Prefabs = database.Prefabs;
+            Assert.Equal(database.GetAllEntityTypes(), loaded.GetAllEntityTypes());
             Assert.Equal((EntityType)entry.Value, database[(EntityType)entry.Value].Type);
 
             database.GeneratedFileLocation = Path.Combine(game.DataPath, "Generated");

@@ -151,6 +151,7 @@ namespace Garvedex.Tests
             SaveFileMetadata read = SaveFileMetadata.Serializer.ReadBlock(new BinaryReader(new MemoryStream(bytes)));
             Assert.Equal(("2.1", true, SerializedPlatform.Linux), (read.AppVersion, read.IsDemo, read.Platform));
             Assert.Equal("SVFLMETA", System.Text.Encoding.ASCII.GetString(bytes, 0, 8));
+            Assert.Equal(SerializedPlatform.Linux, SaveFileMetadata.Generate().Platform);
 
             byte[] newer = (byte[])bytes.Clone();
             newer[8] = 1;

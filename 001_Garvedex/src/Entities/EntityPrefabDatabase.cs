@@ -101,8 +101,11 @@ namespace Garvedex.Entities
         public EntityType[] GetAllEntityTypes()
         {
             var set = new HashSet<EntityType>();
-            // Relies on the map having been built by the indexer, OnValidate or an explicit
-            // rebuild.
+            if (_entityTypeToIndexMap == null)
+            {
+                RebuildEntityTypeToIndexMap();
+            }
+
             foreach (var (value, _) in _entityTypeToIndexMap)
             {
                 set.Add(value);

@@ -186,9 +186,8 @@ namespace Garvedex.Events
 
         public void Unsubscribe(IEventReceiver<TData> listener)
         {
-            // A pending replay entry is not removed here, so an unsubscribed listener may still
-            // get one replay.
             Listeners.Remove(listener);
+            ReplayListeners.Remove(listener);
         }
 
         /// <summary>
@@ -238,12 +237,14 @@ namespace Garvedex.Events
         public override void ClearListeners()
         {
             Listeners.Clear();
+            ReplayListeners.Clear();
         }
 
         public override void Clear()
         {
             Events.Clear();
             Listeners.Clear();
+            ReplayListeners.Clear();
         }
 
         /// <summary>
@@ -268,8 +269,8 @@ namespace Garvedex.Events
                     RaiseInternalFor(data, s_flushEventReceiverCache);
                 }
 
-                // Listeners just received fresh events, so pending replays are dropped.
-                ReplayListeners.Clear();
+                // Listeners that just received fresh events drop their pending replays.
+                ReplayListeners.RemoveAll(s_flushEventReceiverCache.Contains);
 
                 HasLatestEvent = true;
                 // Only the last event of the batch is remembered for replay.

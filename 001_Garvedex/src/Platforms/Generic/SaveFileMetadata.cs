@@ -21,12 +21,18 @@ namespace Garvedex.Platforms.Generic
         // which encodes the current conditions
         public static SaveFileMetadata Generate()
         {
-            // Platform is always Windows here, whatever machine is running.
             return new SaveFileMetadata
             {
                 AppVersion = Application.version,
                 IsDemo     = App.AppConfig.IsDemo,
-                Platform = SerializedPlatform.Windows
+                Platform = Application.platform switch
+                {
+                    RuntimePlatform.OSXPlayer or RuntimePlatform.OSXEditor => SerializedPlatform.MacOS,
+                    RuntimePlatform.LinuxPlayer or RuntimePlatform.LinuxEditor => SerializedPlatform.Linux,
+                    RuntimePlatform.Switch => SerializedPlatform.Switch,
+                    RuntimePlatform.PS5 => SerializedPlatform.PS5,
+                    _ => SerializedPlatform.Windows
+                }
             };
         }
         
