@@ -190,6 +190,10 @@ namespace Garvedex.Tests
 
             doors.Skip();
             Assert.False(Narrator.IsNarrating);
+
+            doors.Activate();
+            Engine.Step();
+            Assert.True(rightRoom.activeSelf);
         }
 
         [Fact]

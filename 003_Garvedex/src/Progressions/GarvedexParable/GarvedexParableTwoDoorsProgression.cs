@@ -38,6 +38,7 @@ namespace Garvedex.Progressions.GarvedexParable
         protected override void OnActivate()
         {
             _enteredRoom = false;
+            _openedDoor = false;
         }
 
         protected override void OnSkip()
@@ -55,8 +56,9 @@ namespace Garvedex.Progressions.GarvedexParable
                 Narrator.NarrateGuid(_enteredRoomNarration);
             }
 
-            // Once either door passes 0.2 of its angle range, later checks are skipped. Both
-            // checks run in the same frame, so two doors crossing together reveal both rooms.
+            // Once either door passes 0.2 of its angle range, later checks in this activation are
+            // skipped. Both checks run in the same frame, so two doors crossing together reveal
+            // both rooms.
             if (!_openedDoor)
             {
                 if (_leftDoorMovement.NormalisedAngle >= 0.2f)
