@@ -14,8 +14,7 @@ namespace Garvedex.SerialisableGuid
 
         public ReadOnlySpan<byte> AsSpan()
         {
-            fixed (byte* ptr = Bytes)
-                return new ReadOnlySpan<byte>(ptr, 16);
+            return MemoryMarshal.CreateReadOnlySpan(ref Bytes[0], 16);
         }
 
         public Guid AsGuid_Alloc()
