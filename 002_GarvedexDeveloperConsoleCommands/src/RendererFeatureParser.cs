@@ -14,15 +14,16 @@ namespace Garvedex.DeveloperConsole.Commands
     public class RendererFeatureParser : BasicCachedQcParser<ScriptableRendererFeature>
     {
         private List<ScriptableRendererFeature> _features;
+        private UnityEngine.Rendering.RenderPipelineAsset _featuresAsset;
         
         public override ScriptableRendererFeature Parse(string value)
         {
-            // The list is fetched once and cached, so a later quality or pipeline switch is not
-            // seen.
-            if (_features == null)
+            // The list is cached until the quality level's pipeline asset changes.
+            if (_features == null || _featuresAsset != QualitySettings.renderPipeline)
             {
                 // The cast assumes URP is the active pipeline.
                 var urpAsset = (UniversalRenderPipelineAsset)QualitySettings.renderPipeline;
+                _featuresAsset = urpAsset;
                 var renderer = urpAsset.GetRenderer(0);
                 // rendererFeatures is not public, so it is read through reflection.
                 var propInfo = typeof(ScriptableRenderer).GetProperty(
@@ -46,8 +47,7 @@ namespace Garvedex.DeveloperConsole.Commands
                     }
                 }
             }
-            // An unknown name gives null, which the commands do not check.
-            return null;
+            throw new System.ArgumentException($"No renderer feature is named \"{value}\".");
         }
     }
 }
