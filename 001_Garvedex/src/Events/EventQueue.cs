@@ -264,6 +264,10 @@ namespace Garvedex.Events
 
                 Events.Clear();
 
+                HasLatestEvent = true;
+                // Only the last event of the batch is remembered for replay.
+                LatestEvent = s_flushEventCache[s_flushEventCache.Count - 1];
+
                 foreach (TData data in s_flushEventCache)
                 {
                     RaiseInternalFor(data, s_flushEventReceiverCache);
@@ -271,10 +275,6 @@ namespace Garvedex.Events
 
                 // Listeners that just received fresh events drop their pending replays.
                 ReplayListeners.RemoveAll(s_flushEventReceiverCache.Contains);
-
-                HasLatestEvent = true;
-                // Only the last event of the batch is remembered for replay.
-                LatestEvent = s_flushEventCache[s_flushEventCache.Count - 1];
 
                 s_flushEventCache.Clear();
                 s_flushEventReceiverCache.Clear();
@@ -285,7 +285,7 @@ namespace Garvedex.Events
                 s_flushEventReceiverCache.AddRange(ReplayListeners);
                 RaiseInternalFor(LatestEvent, s_flushEventReceiverCache);
 
-                ReplayListeners.Clear();
+                ReplayListeners.RemoveAll(s_flushEventReceiverCache.Contains);
 
                 s_flushEventReceiverCache.Clear();
             }
