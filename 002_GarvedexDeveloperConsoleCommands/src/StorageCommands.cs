@@ -7,7 +7,6 @@ using Garvedex.Platforms;
 using QFSW.QC;
 using QFSW.QC.Pooling;
 using UnityEngine;
-using IOHelper = Garvedex.Platforms.IPlatformStorageAPI;
 using DesktopPlatform = Garvedex.Platforms.Desktop.DesktopPlatform;
 
 namespace Garvedex.DeveloperConsole.Commands
@@ -18,10 +17,10 @@ namespace Garvedex.DeveloperConsole.Commands
     /// </summary>
     public struct SaveFileTag : IQcSuggestorTag
     {
-        public IOHelper.SaveFile File;
+        public IPlatformStorageAPI.SaveFile File;
 
         public SaveFileTag(
-            IOHelper.SaveFile file = IOHelper.SaveFile.SettingsSave
+            IPlatformStorageAPI.SaveFile file = IPlatformStorageAPI.SaveFile.SettingsSave
         )
         {
             this.File = file;
@@ -37,7 +36,7 @@ namespace Garvedex.DeveloperConsole.Commands
         private readonly IQcSuggestorTag[] _tags;
 
         public SaveFileAttribute(
-            IOHelper.SaveFile file = IOHelper.SaveFile.SettingsSave
+            IPlatformStorageAPI.SaveFile file = IPlatformStorageAPI.SaveFile.SettingsSave
         )
         {
             // Built once per attribute and the same array is returned on every call.
@@ -64,9 +63,9 @@ namespace Garvedex.DeveloperConsole.Commands
             return context.HasTag<SaveFileTag>();
         }
 
-        protected override IQcSuggestion ItemToSuggestion(string level)
+        protected override IQcSuggestion ItemToSuggestion(string saveName)
         {
-            return new RawSuggestion(level, true);
+            return new RawSuggestion(saveName, true);
         }
 
         protected override IEnumerable<string> GetItems(
@@ -124,7 +123,7 @@ namespace Garvedex.DeveloperConsole.Commands
             List<string> names = new();
             var desktop = (DesktopPlatform)App.Platform;
             desktop.List(
-                IOHelper.SaveFile.SettingsSave,
+                IPlatformStorageAPI.SaveFile.SettingsSave,
                 names
             );
             if (names.Count > 0) foreach (var name in names) builder.AppendLine(name);
@@ -135,28 +134,28 @@ namespace Garvedex.DeveloperConsole.Commands
 
         [Command]
         public static string Settings_Save(
-            [SaveFile(IOHelper.SaveFile.SettingsSave)]
+            [SaveFile(IPlatformStorageAPI.SaveFile.SettingsSave)]
             string saveName = null
         )
         {
             // An omitted name falls back to the platform's default save name; the load and stats
             // commands do the same.
-            saveName ??= IOHelper.GetDefaultSaveName();
+            saveName ??= IPlatformStorageAPI.GetDefaultSaveName();
             var builder = _BuilderPool.GetStringBuilder();
             builder.AppendLine("Saving settings...");
             var api = App.Platform;
             // The whole app state is passed, and the SettingsSave kind decides what gets written.
-            api.Save(IOHelper.SaveFile.SettingsSave, App.State, saveName);
+            api.Save(IPlatformStorageAPI.SaveFile.SettingsSave, App.State, saveName);
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
         [Command]
         public static string Settings_Load(
-            [SaveFile(IOHelper.SaveFile.SettingsSave)]
+            [SaveFile(IPlatformStorageAPI.SaveFile.SettingsSave)]
             string saveName = null
         )
         {
-            saveName ??= IOHelper.GetDefaultSaveName();
+            saveName ??= IPlatformStorageAPI.GetDefaultSaveName();
             var builder = _BuilderPool.GetStringBuilder();
             builder.AppendLine("Loading settings " + saveName + "...");
             App.Internal.LoadSettingsSave(saveName);
@@ -170,7 +169,7 @@ namespace Garvedex.DeveloperConsole.Commands
             List<string> names = new();
             var desktop = (DesktopPlatform)App.Platform;
             desktop.List(
-                IOHelper.SaveFile.GameSave,
+                IPlatformStorageAPI.SaveFile.GameSave,
                 names
             );
             if (names.Count > 0) foreach (var name in names) builder.AppendLine(name);
@@ -185,7 +184,7 @@ namespace Garvedex.DeveloperConsole.Commands
         /// </summary>
         [Command]
         public static async Task<string> GameSave_Load(
-            [SaveFile(IOHelper.SaveFile.GameSave)]
+            [SaveFile(IPlatformStorageAPI.SaveFile.GameSave)]
             string saveName,
             bool keepLevel = false
         )
@@ -198,7 +197,7 @@ namespace Garvedex.DeveloperConsole.Commands
 
         [Command]
         public static string GameSave_Save(
-            [SaveFile(IOHelper.SaveFile.GameSave)]
+            [SaveFile(IPlatformStorageAPI.SaveFile.GameSave)]
             string saveName
         )
         {
@@ -229,7 +228,7 @@ namespace Garvedex.DeveloperConsole.Commands
             List<string> names = new();
             var desktop = (DesktopPlatform)App.Platform;
             desktop.List(
-                IOHelper.SaveFile.Stats,
+                IPlatformStorageAPI.SaveFile.Stats,
                 names
             );
             if (names.Count > 0) foreach (var name in names) builder.AppendLine(name);
@@ -240,26 +239,26 @@ namespace Garvedex.DeveloperConsole.Commands
 
         [Command]
         public static string Stats_Save(
-            [SaveFile(IOHelper.SaveFile.Stats)]
+            [SaveFile(IPlatformStorageAPI.SaveFile.Stats)]
             string saveName = null
         )
         {
-            saveName ??= IOHelper.GetDefaultSaveName();
+            saveName ??= IPlatformStorageAPI.GetDefaultSaveName();
             var builder = _BuilderPool.GetStringBuilder();
             builder.AppendLine("Saving stats...");
             var api = App.Platform;
             // Also passes the whole app state; the Stats kind decides what is kept.
-            api.Save(IOHelper.SaveFile.Stats, App.State, saveName);
+            api.Save(IPlatformStorageAPI.SaveFile.Stats, App.State, saveName);
             return _BuilderPool.ReleaseAndToString(builder);
         }
 
         [Command]
         public static string Stats_Load(
-            [SaveFile(IOHelper.SaveFile.Stats)]
+            [SaveFile(IPlatformStorageAPI.SaveFile.Stats)]
             string saveName = null
         )
         {
-            saveName ??= IOHelper.GetDefaultSaveName();
+            saveName ??= IPlatformStorageAPI.GetDefaultSaveName();
             var builder = _BuilderPool.GetStringBuilder();
             builder.AppendLine("Loading stats " + saveName + "...");
             App.Internal.LoadStats(saveName);

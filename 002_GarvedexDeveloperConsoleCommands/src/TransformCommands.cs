@@ -149,13 +149,13 @@ namespace Garvedex.DeveloperConsole.Commands
         public static string GetLocalScale(Transform trs)
         {
             // Local scale only; a Transform has no settable world-space scale.
-            var rot = trs.localScale;
+            var scale = trs.localScale;
             var builder = _BuilderPool.GetStringBuilder();
             builder.AppendFormat(
                 "{{ x: {0:0.000000}, y: {1:0.000000}, z: {2:0.000000} }}",
-                rot.x,
-                rot.y,
-                rot.z
+                scale.x,
+                scale.y,
+                scale.z
             );
             return _BuilderPool.ReleaseAndToString(builder);
         }
