@@ -48,7 +48,7 @@ namespace Garvedex
 		private void UpdateState(bool init = false)
 		{
 			// Animate fill amount
-			float targetFillAmount = (float)_consumable.ConsumeStepsLeft / (float)_consumable.ConsumeSteps;
+			float targetFillAmount = (float)_consumable.ConsumeStepsLeft / _consumable.ConsumeSteps;
 			// With init the fill jumps straight to the target; otherwise it eases at a rate of 8
 			// per second.
 			_fillAmount = Mathf.Lerp(_fillAmount, targetFillAmount, init ? 1 : Time.deltaTime * 8.0f);

@@ -23,7 +23,7 @@ namespace Garvedex.DeveloperConsole.Commands
             var playerHeightRange = Vector3.up * 0.5f;
             // Spawns 0.75 units ahead of the player and 0.5 units up. For a player at (0,0,0)
             // facing +z, that is (0,0.5,0.75).
-            var spawnPosition = player.transform.position + forward * 0.75f + Vector3.up * 0.5f;
+            var spawnPosition = player.transform.position + forward * 0.75f + playerHeightRange;
             var entityObj = Core.Application.App.SpawnEntityObjectInLoadedLevel(item, spawnPosition, Quaternion.identity, default, null);
             // Objects without a non-kinematic rigidbody won't fall, so they are lowered 0.5 back
             // down to the player's height.

@@ -52,7 +52,7 @@ namespace Garvedex.DeveloperConsole.Commands
             
             UnityEngine.Debug.Log($"Sending command: \"{command}\"");
             
-            udpClient.Send(data, data.Length, _IP, 12345);
+            udpClient.Send(data, data.Length, _IP, App.RemoteCommandPort);
             
             // Runs the command here as well, so both machines apply it.
             App.DevConsole.InvokeCommand(command);
